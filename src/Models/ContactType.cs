@@ -1,0 +1,11 @@
+namespace SELROZA.BendCalc.Models
+{
+	/// <summary>
+	/// Whether the user agrees to be contacted.
+	/// </summary>
+	public enum ContactType
+	{
+		IWishNotToBeContacted,
+		IWishToBeContacted
+	}
+}
