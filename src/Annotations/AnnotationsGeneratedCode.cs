@@ -97,4 +97,12 @@ namespace SELROZA.BendCalc.Annotations
 		/// </summary>
 		WithMembers = Itself | Members
 	}
+
+	/// <summary>
+	/// Marks the method that raises PropertyChanged for the property named by its argument.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+	{
+	}
 }

@@ -18,7 +18,9 @@ namespace SELROZA.BendCalc.Configuration
         {
             AppBuildType = "APPSTORE";
 
-            string serviceUrl = "https://mobileappsservice.example/api/";
+            // The BENDCALC_SERVICE_URL setting points the app at another service; the written
+            // address stays the default.
+            string serviceUrl = System.Environment.GetEnvironmentVariable("BENDCALC_SERVICE_URL") ?? "https://mobileappsservice.example/api/";
 
             // Read by ClientHelper.GetBasicAuth when each client is constructed. Changing them
             // afterwards does not alter headers that are already set.

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SELROZA.BendCalc.CustomUIControls
 {
-    [XamlFilePath("CustomUIControls/CustomRadioButton.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomRadioButton : ContentView
     {

@@ -76,7 +76,7 @@ namespace SELROZA.BendCalc.CustomUIControls
 				SetValue(CustomValidationProperty, value);
 				// value must not be null, because Type is read directly. A type not handled below
 				// leaves the display unchanged.
-				if (value.Type == ValidationType.Correct)
+				if (value.Type == ValidationType.AllOK)
 				{
 					this.CustomValidationEntryWithStepperStackLayoutWarningDescription.IsVisible = false;
 					this.CustomValidationEntryWithStepperStacklayoutErrorDescription.IsVisible = false;

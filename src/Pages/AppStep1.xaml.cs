@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SELROZA.BendCalc.Messengers;
-using SELROZA.BendCalc.Logic;
 using SELROZA.BendCalc.ErrorHandling;
 using Rg.Plugins.Popup.Services;
 using SELROZA.BendCalc.AnalyticsAndLogs;

@@ -3,12 +3,9 @@ using SELROZA.BendCalc.Messengers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SELROZA.BendCalc.Translations;
-using Xamarin.Forms;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Extensions;
 using SELROZA.BendCalc.ErrorHandling;
-using SELROZA.BendCalc.Messengers;
 
 namespace SELROZA.BendCalc.Pages
 { 

@@ -1,10 +1,12 @@
+using System;
 using Microsoft.AppCenter.Analytics;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using SELROZA.BendCalc.CustomUIControls;
+using SELROZA.BendCalc.AnalyticsAndLogs;
 using SELROZA.BendCalc.Extensions;
+using SELROZA.BendCalc.Translations;
 using SELROZA.BendCalc.Validations;
-using SELROZA.BendCalc.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +14,39 @@ namespace SELROZA.BendCalc.Pages
 {
     public partial class Settings : ContentPage
     {
+        EntryValidatorBehavior EmailValidator;
+        StackLayout SettingsStackLayoutContent;
+        Label UILanguageLblUnit, SettingsLblCountry, SettingsLblCountryValue, SettingsLblUnit, SettingsLblEmail;
+        CustomPicker SettingsPickerUILanguage, SettingsPickerUnit;
+        Entry SettingsEntryEmail;
+        CustomEntryForText SettingsEntryFirstName, SettingsEntryLastName, SettingsEntryCompany;
+        Button UpdateBtnSettings;
+
+        public string TopHeaderText => Translator.Instance.Translate("SettingsPageTitle");
+
+        public Settings()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            AppcenterAnalyticEvents.Instance.TrackNavigationToPage(Title);
+            Effects.Add(Effect.Resolve("SELROZA.SafeAreaPaddingEffect"));
+        }
+
+        private void SettingsPickerUILanguage_OnSelectedIndexChanged(object sender, EventArgs e)
+        {
+            AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+        }
+
+        private void SettingsPickerUnit_OnSelectedIndexChanged(object sender, EventArgs e)
+        {
+            AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+        }
+
+        private void SettingsBtnUpdate_OnClicked(object sender, EventArgs e)
+        {
+            AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+        }
+
         /// <summary>
         /// Builds the page in code. The update button starts disabled, and a MultiTrigger enables
         /// it only while every validator is clear, every field has text and IsBusy is false.
@@ -145,7 +180,7 @@ namespace SELROZA.BendCalc.Pages
             emailErrorContainer.Spacing = 0d;
             emailErrorContainer.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleMessage", source: EmailValidator));
             var emailErrorIcon = new Image();
-            emailErrorIcon.Source = (ImageSource)GetResource("ErrorIcon");
+            emailErrorIcon.Source = (string)GetResource("ErrorIcon");
             emailErrorIcon.Style = (Style)GetResource("ValidationErrorIcon");
             emailErrorContainer.Children.Add(emailErrorIcon);
             var emailErrorLabel = new Label();

@@ -7,13 +7,9 @@ using SELROZA.BendCalc.BendCalc;
 using SELROZA.BendCalc.SharedState;
 using Xamarin.Forms;
 using SELROZA.BendCalc.BendCalc.Data;
-using SELROZA.BendCalc.BendCalc.PdfGenerator;
 using SELROZA.BendCalc.Messengers;
 using SELROZA.BendCalc.Models;
 using Rg.Plugins.Popup.Services;
-using SELROZA.BendCalc.BendCalc.ApplicationModel;
-using SELROZA.BendCalc.Views;
-using SELROZA.BendCalc.MotiveResources;
 using SELROZA.BendCalc.Translations;
 using static SELROZA.BendCalc.Messengers.CalculationMessenger.CalcMessages;
 
@@ -252,7 +248,7 @@ namespace SELROZA.BendCalc.VM
             get
             {
                 // Every unit type other than Metrical gets the inch unit.
-                if (CurrentCalculation.MeasurementUnitType == MeasurementUnitType.Metrical)
+                if (CurrentCalculation.MeasurementUnitType == Unit.Metric)
                     return "(± " + CurrentCalculation.Result.PunchDepthAccuracy.ToString() + " " + TranslatorBendCalc.Instance.Translate("BendCalcUnit_Metric_Millimeter_mm") + ")";
 
                 return "(± " + CurrentCalculation.Result.PunchDepthAccuracy.ToString() + " " + TranslatorBendCalc.Instance.Translate("BendCalcUnit_Imperial_inch_in") + ")";
@@ -322,10 +318,10 @@ namespace SELROZA.BendCalc.VM
         }
 
         /// <summary>
-        /// Hidden only for VDieStandardOpeningAngle90Degrees_A1, and shown for every other die
+        /// Hidden only for the Ordinary die, and shown for every other die
         /// type.
         /// </summary>
-        public bool AppResultsImgVDie_IsVisible => (CurrentCalculation.InputForBendCalculation.DieType != BendCalcDieType.VDieStandardOpeningAngle90Degrees_A1);
+        public bool AppResultsImgVDie_IsVisible => (CurrentCalculation.InputForBendCalculation.DieType != BendCalcDieType.Ordinary);
         #endregion Validation
 
         #endregion TwoWayBinding

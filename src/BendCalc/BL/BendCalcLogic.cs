@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SELROZA.BendCalc.BendCalc.Data;
-using SELROZA.BendCalc.BendCalc.Messages;
 using SELROZA.BendCalc.Messengers;
 using SELROZA.BendCalc.SharedState;
 
@@ -116,27 +115,27 @@ namespace SELROZA.BendCalc.BendCalc.BL
             ValidationHelper.IsValidTargetBendingAngle();
             BendcalcValidation validation = ValidationHelper.IsValidBendLength();
 
-            if(validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if(validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             validation = ValidationHelper.IsValidDieWidth();
-            if (validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if (validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             validation = ValidationHelper.IsValidOpeningAngleVdie();
-            if (validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if (validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             validation = ValidationHelper.IsValidDieDepth();
-            if (validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if (validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             validation = ValidationHelper.IsValidDieEntryRadius();
-            if (validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if (validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             validation = ValidationHelper.IsValidPunchRadius();
-            if (validation.Type == Models.ValidationType.ErrorMax || validation.Type == Models.ValidationType.ErrorMin)
+            if (validation.Type == ValidationType.ErrorMax || validation.Type == ValidationType.ErrorMin)
                 return true;
 
             return false;

@@ -1,4 +1,5 @@
 using System;
+using SELROZA.BendCalc.BendCalc.Data;
 using SELROZA.BendCalc.SharedState;
 using SELROZA.BendCalc.Models;
 using SELROZA.BendCalc.Translations;
@@ -20,7 +21,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
             // result, or one marked as not calculable, it returns AllOK.
             if (LocalState.Instance.CurrentCalculation.Result != null && LocalState.Instance.CurrentCalculation.Result.ResultCanBeCalculated == true)
             {
-                if (LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieType == DieType.VDie)
+                if (LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieType == BendCalcDieType.Ordinary)
                 {
                     // The margin is 10% of the stroke stop depth S2. With S2 = 20 mm and t = 5 mm,
                     // the die must be deeper than 27 mm to avoid the warning and at least 25 mm to

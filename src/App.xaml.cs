@@ -1,0 +1,85 @@
+using System;
+using Rg.Plugins.Popup.Services;
+using SELROZA.BendCalc.Extensions;
+using SELROZA.BendCalc.Messengers;
+using SELROZA.BendCalc.Pages;
+using SELROZA.BendCalc.SharedState;
+using SELROZA.BendCalc.Translations;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static SELROZA.BendCalc.Messengers.NavigationMessenger.NavigationMessages;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+namespace SELROZA.BendCalc
+{
+    /// <summary>
+    /// The application a phone platform creates: sets up the culture, reads the stored user and
+    /// terms into LocalState, shows Welcome on a first run and the front page after, and opens the
+    /// page each navigation message names.
+    /// </summary>
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+
+            TranslationHelper.SetupInitCulture();
+            LocalState.Instance.CurrentUser = DevicePropertyStorageExtension.UserFromDevice();
+            LocalState.Instance.CurrentTerms = DevicePropertyStorageExtension.TermsFromDevice();
+
+            Subscribe(NAVIGATE_After_WelcomeBtnContinue_Clicked, () => Push(new TermsAndConditions()));
+            Subscribe(NAVIGATE_After_TermsAndConditionsBtnContinue_Clicked, TermsAccepted);
+            Subscribe(NAVIGATE_After_FrontPageBtnStartApp_Clicked, () => Push(new AppStep1()));
+            Subscribe(NAVIGATE_After_AppStep1BtnNext_Clicked, () => Push(new AppStep2()));
+            Subscribe(NAVIGATE_After_AppStep2BtnNext_Clicked, () => Push(new AppResults()));
+            Subscribe(NAVIGATE_After_AppStep1LblUnitSettingNotification_Tapped, () => Push(new Settings()));
+            Subscribe(NAVIGATE_After_EmailAddressVerifiedBtnContinue_Clicked, GoBack);
+            Subscribe(NAVIGATE_After_AppControlTemplateGoBack_Tapped, GoBack);
+
+            MainPage = new NavigationPage(DevicePropertyStorageExtension.SkipWelcome() ? (Page)new FrontPage() : new Welcome());
+        }
+
+        void Subscribe(NavigationMessenger.NavigationMessages message, Action callback)
+        {
+            NavigationMessenger.Subscribe(this, message, callback);
+        }
+
+        void Push(Page page)
+        {
+            MainPage.Navigation.PushAsync(page);
+        }
+
+        async void TermsAccepted()
+        {
+            // A user who agreed to newer terms goes back to where they were; a new user starts
+            // at the front page, and Welcome is skipped from then on.
+            if (MainPage.Navigation.NavigationStack[0] is FrontPage)
+            {
+                await MainPage.Navigation.PopToRootAsync();
+                return;
+            }
+            await DevicePropertyStorageExtension.SetSkipWelcome();
+            MainPage = new NavigationPage(new FrontPage());
+        }
+
+        async void GoBack()
+        {
+            // An open popup is closed first.
+            if (PopupNavigation.Instance.PopupStack.Count > 0)
+                await PopupNavigation.Instance.PopAsync();
+            else if (MainPage.Navigation.NavigationStack.Count > 1)
+                await MainPage.Navigation.PopAsync();
+        }
+
+        void AppControlTemplateGoBack_Tapped(object sender, EventArgs e)
+        {
+            NavigationMessenger.Instance.Send(NAVIGATE_After_AppControlTemplateGoBack_Tapped);
+        }
+
+        void TemplateBtnSettings_Clicked(object sender, EventArgs e) => Push(new Settings());
+
+        void TemplateBtnAboutThisApp_Clicked(object sender, EventArgs e) => Push(new AboutThisApp());
+
+        void TemplateBtnTerms_Clicked(object sender, EventArgs e) => Push(new ViewTermsAndConditions());
+    }
+}

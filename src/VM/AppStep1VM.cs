@@ -1,0 +1,6 @@
+namespace SELROZA.BendCalc.VM
+{
+    public class AppStep1VM : BaseVM
+    {
+    }
+}

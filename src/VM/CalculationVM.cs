@@ -1,0 +1,6 @@
+namespace SELROZA.BendCalc.VM
+{
+    public class CalculationVM : BaseVM
+    {
+    }
+}

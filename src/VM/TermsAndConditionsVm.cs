@@ -1,0 +1,30 @@
+using SELROZA.BendCalc.Models;
+using SELROZA.BendCalc.SharedState;
+
+namespace SELROZA.BendCalc.VM
+{
+    /// <summary>
+    /// The terms shown on the terms pages; Continue is enabled only once the box is ticked.
+    /// </summary>
+    public class TermsAndConditionsVm : BaseVM
+    {
+        bool isChecked;
+
+        public Terms CurrentTerms => LocalState.Instance.CurrentTerms;
+
+        public bool TermsAndConditionsCheckBoxAgreeToTermsAndConditions_IsChecked
+        {
+            get => isChecked;
+            set
+            {
+                isChecked = value;
+                OnPropertyChanged();
+                OnPropertyChanged(nameof(TermsAndConditionsBtnContinue_IsEnabled));
+            }
+        }
+
+        public bool TermsAndConditionsBtnContinue_IsEnabled => isChecked;
+
+        public void Refresh() => OnPropertyChanged(null);
+    }
+}
