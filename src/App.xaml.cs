@@ -1,10 +1,14 @@
 using System;
+using System.Globalization;
 using Rg.Plugins.Popup.Services;
+using SELROZA.BendCalc.Clients;
 using SELROZA.BendCalc.Extensions;
 using SELROZA.BendCalc.Messengers;
+using SELROZA.BendCalc.Models;
 using SELROZA.BendCalc.Pages;
 using SELROZA.BendCalc.SharedState;
 using SELROZA.BendCalc.Translations;
+using SELROZA.BendCalc.VM;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static SELROZA.BendCalc.Messengers.NavigationMessenger.NavigationMessages;
@@ -26,6 +30,9 @@ namespace SELROZA.BendCalc
             TranslationHelper.SetupInitCulture();
             LocalState.Instance.CurrentUser = DevicePropertyStorageExtension.UserFromDevice();
             LocalState.Instance.CurrentTerms = DevicePropertyStorageExtension.TermsFromDevice();
+            // The language chosen in Settings is applied again on every start.
+            if (!string.IsNullOrEmpty(LocalState.Instance.CurrentUser.Culture))
+                TranslationHelper.SetCulture(new CultureInfo(LocalState.Instance.CurrentUser.Culture));
 
             Subscribe(NAVIGATE_After_WelcomeBtnContinue_Clicked, () => Push(new TermsAndConditions()));
             Subscribe(NAVIGATE_After_TermsAndConditionsBtnContinue_Clicked, TermsAccepted);
@@ -37,6 +44,32 @@ namespace SELROZA.BendCalc
             Subscribe(NAVIGATE_After_AppControlTemplateGoBack_Tapped, GoBack);
 
             MainPage = new NavigationPage(DevicePropertyStorageExtension.SkipWelcome() ? (Page)new FrontPage() : new Welcome());
+
+            AppInitializeMessenger.Subscribe<StartUpDTO>(this, AppInitializeMessenger.AppInitMessages.APP_CLIENT_RESPONSE_STARTUP_DATA, StartUpDataReceived);
+            if (ClientHelper.HasDataConnection())
+                AppClient.Instance.GetStartUpData(LocalState.Instance.CurrentUser, LocalState.Instance.CurrentTerms.TimeStamp);
+        }
+
+        /// <summary>
+        /// An app that must update goes no further; the current terms are stored, and a user who
+        /// agreed to older terms is asked to agree to the new ones.
+        /// </summary>
+        async void StartUpDataReceived(StartUpDTO startUpData)
+        {
+            if (startUpData.AppNeedsToUpdate)
+            {
+                MainPage = new UpdateAppPage();
+                return;
+            }
+            if (startUpData.User != null)
+                LocalState.Instance.CurrentUser = await DevicePropertyStorageExtension.StoreUserToDevice(startUpData.User);
+            if (startUpData.Terms == null)
+                return;
+            LocalState.Instance.CurrentTerms = await DevicePropertyStorageExtension.StoreTermsToDevice(startUpData.Terms);
+            ((TermsAndConditionsVm)Resources["TermsAndConditionsVm"]).Refresh();
+            ((UserVm)Resources["UserVm"]).Refresh();
+            if (DevicePropertyStorageExtension.SkipWelcome() && LocalState.Instance.CurrentUser.TermsApprovedDate < startUpData.Terms.TimeStamp)
+                Push(new UpdatedTermsAndConditions());
         }
 
         void Subscribe(NavigationMessenger.NavigationMessages message, Action callback)

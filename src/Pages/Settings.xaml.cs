@@ -7,6 +7,7 @@ using SELROZA.BendCalc.AnalyticsAndLogs;
 using SELROZA.BendCalc.Extensions;
 using SELROZA.BendCalc.Translations;
 using SELROZA.BendCalc.Validations;
+using SELROZA.BendCalc.VM;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -35,16 +36,19 @@ namespace SELROZA.BendCalc.Pages
         private void SettingsPickerUILanguage_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+            ((UserVm)BindingContext).SetLanguage(SettingsPickerUILanguage.SelectedIndex);
         }
 
         private void SettingsPickerUnit_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+            ((UserVm)BindingContext).SetUnit(SettingsPickerUnit.SelectedIndex);
         }
 
-        private void SettingsBtnUpdate_OnClicked(object sender, EventArgs e)
+        private async void SettingsBtnUpdate_OnClicked(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
+            await ((UserVm)BindingContext).Update();
         }
 
         /// <summary>

@@ -25,6 +25,13 @@ namespace SELROZA.BendCalc.VM
 
         public bool TermsAndConditionsBtnContinue_IsEnabled => isChecked;
 
-        public void Refresh() => OnPropertyChanged(null);
+        /// <summary>
+        /// New terms need a new agreement, so the box starts unticked again.
+        /// </summary>
+        public void Refresh()
+        {
+            isChecked = false;
+            OnPropertyChanged(null);
+        }
     }
 }
