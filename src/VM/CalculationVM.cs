@@ -33,6 +33,7 @@ namespace SELROZA.BendCalc.VM
         /// change, so leaving it unchanged does not store it a second time.
         /// </summary>
         Calculation loadedCalculation;
+        bool resultsShown;
         double loadedTargetBendingAngle;
         double loadedSliderFrictionIndex;
 
@@ -128,10 +129,13 @@ namespace SELROZA.BendCalc.VM
             // entering. BendCalcLogic sends CALCULATION_RESULT_UPDATED or _CANNOTBECALCULATED.
             if (viewId == AppResultsViewId && previousViewId != AppResultsViewId)
             {
+                resultsShown = true;
                 BendCalcLogic.UpdateCalculationResults();
             }
-            else if (viewId == FrontPageViewId && previousViewId == AppResultsViewId)
+            else if (viewId == FrontPageViewId && resultsShown)
             {
+                // Back from the results through the steps still counts as leaving them.
+                resultsShown = false;
                 StoreCalculation(calculation);
             }
         }

@@ -57,20 +57,22 @@ app.Use(async (ctx, next) =>
 // UserClient.RegisterUser: POST a User, answers the stored User with its new ids.
 app.MapPost("/api/mobile/Register", (User u, HttpRequest req) =>
 {
-    if (string.IsNullOrWhiteSpace(u.Email)) return Results.Text("E-mail address is required.", statusCode: 400);
+    // The app registers on agreeing to the terms, before any e-mail address is entered.
+    bool hasEmail = !string.IsNullOrWhiteSpace(u.Email);
     User view; string token;
     lock (store)
     {
-        if (store.FindByEmail(u.Email) != null)
+        if (hasEmail && store.FindByEmail(u.Email) != null)
             return Results.Text("A user with this e-mail address is already registered.", statusCode: 409);
         var user = store.AddUser(u);
         var r = store.AddRegistration(user, u);
-        token = store.NewLink(user, r);
+        token = hasEmail ? store.NewLink(user, r) : null;
         view = store.View(user, r.Id);
     }
     Console.WriteLine("New user registered:\n" + JsonSerializer.Serialize(view, new JsonSerializerOptions { WriteIndented = true }));
-    SendVerificationMail(req, view, token, "Please verify your e-mail address",
-        "Thank you for registering. Please open this link to verify your e-mail address:");
+    if (token != null)
+        SendVerificationMail(req, view, token, "Please verify your e-mail address",
+            "Thank you for registering. Please open this link to verify your e-mail address:");
     return Results.Ok(view);
 });
 
