@@ -61,8 +61,6 @@ namespace SELROZA.BendCalc
                 MainPage = new UpdateAppPage();
                 return;
             }
-            if (startUpData.User != null)
-                LocalState.Instance.CurrentUser = await DevicePropertyStorageExtension.StoreUserToDevice(startUpData.User);
             if (startUpData.Terms == null)
                 return;
             LocalState.Instance.CurrentTerms = await DevicePropertyStorageExtension.StoreTermsToDevice(startUpData.Terms);

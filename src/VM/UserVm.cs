@@ -50,13 +50,30 @@ namespace SELROZA.BendCalc.VM
             set { isBusy = value; OnPropertyChanged(); }
         }
 
-        public List<string> UILanguageChoices => new List<string> { BendCalc.Language_EN, BendCalc.Language_ES, BendCalc.Language_HU, BendCalc.Language_IT };
+        /// <summary>
+        /// Kept until the language changes: a new list would clear the pickers' selection.
+        /// </summary>
+        public List<string> UILanguageChoices { get; private set; } = LanguageChoices();
 
         public int UILanguageIndex => UILanguageChoices.IndexOf(TranslationHelper.GetLanguageTranslationByCultureInfo(Translator.Instance.ci?.Name));
 
-        public List<string> UnitChoices => new List<string> { BendCalc.MeasurementUnitMetric, BendCalc.MeasurementUnitImperial };
+        public List<string> UnitChoices { get; private set; } = MeasurementUnitChoices();
 
-        public void Refresh() => OnPropertyChanged(null);
+        static List<string> LanguageChoices() => new List<string> { BendCalc.Language_EN, BendCalc.Language_ES, BendCalc.Language_HU, BendCalc.Language_IT };
+
+        static List<string> MeasurementUnitChoices() => new List<string> { BendCalc.MeasurementUnitMetric, BendCalc.MeasurementUnitImperial };
+
+        /// <summary>
+        /// The lists are announced before the selections that index them.
+        /// </summary>
+        public void Refresh()
+        {
+            OnPropertyChanged(nameof(UILanguageChoices));
+            OnPropertyChanged(nameof(UnitChoices));
+            OnPropertyChanged(nameof(UILanguageIndex));
+            OnPropertyChanged(nameof(CurrentUser));
+            OnPropertyChanged(nameof(IsBusy));
+        }
 
         /// <summary>
         /// Applies the chosen language at once and keeps it with the user for the next start.
@@ -69,7 +86,18 @@ namespace SELROZA.BendCalc.VM
             TranslationHelper.SetCulture(new CultureInfo(code));
             CurrentUser.Culture = code;
             DevicePropertyStorageExtension.SaveUserToDeviceStorage(CurrentUser);
-            Refresh();
+            // The pickers get their translated lists after this change of selection is done.
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                var unit = CurrentUser.SelectedUnit;
+                UILanguageChoices = LanguageChoices();
+                UnitChoices = MeasurementUnitChoices();
+                OnPropertyChanged(nameof(UILanguageChoices));
+                OnPropertyChanged(nameof(UnitChoices));
+                // A new list clears the unit picker's selection, which its binding writes back.
+                CurrentUser.SelectedUnit = unit;
+                Refresh();
+            });
         }
 
         public void SetUnit(int index)

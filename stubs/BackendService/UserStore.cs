@@ -38,7 +38,7 @@ namespace SELROZA.BendCalc.BackendService
         {
             u.Id = ++lastId;
             u.LongId = Guid.NewGuid();
-            u.Email = u.Email.Trim();
+            u.Email = u.Email?.Trim();
             u.EmailVerified = false;
             u.IsValid = true;
             users.Add(u);
