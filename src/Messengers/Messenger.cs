@@ -7,12 +7,13 @@ namespace SELROZA.BendCalc.Messengers
 {
     /// <summary>
     /// Sends the app's messages through Xamarin.Forms MessagingCenter: a Send reaches every
-    /// subscriber of that message with its payload. MessagingCenter holds callbacks weakly, so the
-    /// wrapping callbacks are kept alive for as long as their subscriber lives.
+    /// subscriber of that message with its payload. MessagingCenter holds a callback strongly
+    /// unless it is a method of the subscriber itself, so each callback is wrapped in a handler
+    /// that subscribes in its own name and lives exactly as long as the real subscriber.
     /// </summary>
     public abstract class Messenger<TMessenger, TMessage> where TMessenger : Messenger<TMessenger, TMessage>, new()
     {
-        static readonly ConditionalWeakTable<object, List<Delegate>> callbacks = new ConditionalWeakTable<object, List<Delegate>>();
+        static readonly ConditionalWeakTable<object, List<object>> handlers = new ConditionalWeakTable<object, List<object>>();
 
         public static TMessenger Instance { get; } = new TMessenger();
 
@@ -28,16 +29,34 @@ namespace SELROZA.BendCalc.Messengers
 
         public static void Subscribe(object subscriber, TMessage message, Action callback)
         {
-            Action<TMessenger> handler = sender => callback();
-            callbacks.GetOrCreateValue(subscriber).Add(handler);
-            MessagingCenter.Subscribe(subscriber, message.ToString(), handler);
+            var handler = Keep(subscriber, new Handler<object>(payload => callback()));
+            MessagingCenter.Subscribe<TMessenger>(handler, message.ToString(), handler.Receive);
         }
 
         public static void Subscribe<T>(object subscriber, TMessage message, Action<T> callback)
         {
-            Action<TMessenger, T> handler = (sender, payload) => callback(payload);
-            callbacks.GetOrCreateValue(subscriber).Add(handler);
-            MessagingCenter.Subscribe(subscriber, message.ToString(), handler);
+            var handler = Keep(subscriber, new Handler<T>(callback));
+            MessagingCenter.Subscribe<TMessenger, T>(handler, message.ToString(), handler.Receive);
+        }
+
+        static Handler<T> Keep<T>(object subscriber, Handler<T> handler)
+        {
+            handlers.GetOrCreateValue(subscriber).Add(handler);
+            return handler;
+        }
+
+        sealed class Handler<T>
+        {
+            readonly Action<T> callback;
+
+            public Handler(Action<T> callback)
+            {
+                this.callback = callback;
+            }
+
+            public void Receive(TMessenger sender) => callback(default(T));
+
+            public void Receive(TMessenger sender, T payload) => callback(payload);
         }
     }
 }

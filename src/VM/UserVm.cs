@@ -26,6 +26,7 @@ namespace SELROZA.BendCalc.VM
     public class UserVm : BaseVM
     {
         bool isBusy;
+        List<string> uiLanguageChoices, unitChoices;
         CancelableTimer verificationTimer;
 
         public UserVm()
@@ -51,13 +52,14 @@ namespace SELROZA.BendCalc.VM
         }
 
         /// <summary>
-        /// Kept until the language changes: a new list would clear the pickers' selection.
+        /// Made in the language of their first use and kept until the language changes: a new
+        /// list would clear the pickers' selection.
         /// </summary>
-        public List<string> UILanguageChoices { get; private set; } = LanguageChoices();
+        public List<string> UILanguageChoices => uiLanguageChoices ?? (uiLanguageChoices = LanguageChoices());
 
         public int UILanguageIndex => UILanguageChoices.IndexOf(TranslationHelper.GetLanguageTranslationByCultureInfo(Translator.Instance.ci?.Name));
 
-        public List<string> UnitChoices { get; private set; } = MeasurementUnitChoices();
+        public List<string> UnitChoices => unitChoices ?? (unitChoices = MeasurementUnitChoices());
 
         static List<string> LanguageChoices() => new List<string> { BendCalc.Language_EN, BendCalc.Language_ES, BendCalc.Language_HU, BendCalc.Language_IT };
 
@@ -90,8 +92,8 @@ namespace SELROZA.BendCalc.VM
             Device.BeginInvokeOnMainThread(() =>
             {
                 var unit = CurrentUser.SelectedUnit;
-                UILanguageChoices = LanguageChoices();
-                UnitChoices = MeasurementUnitChoices();
+                uiLanguageChoices = null;
+                unitChoices = null;
                 OnPropertyChanged(nameof(UILanguageChoices));
                 OnPropertyChanged(nameof(UnitChoices));
                 // A new list clears the unit picker's selection, which its binding writes back.
