@@ -12,23 +12,19 @@ namespace SELROZA.BendCalc.Phone
     {
         static int _inFlight;
         static int _started;
-        static readonly List<IDisposable> Subscriptions = new List<IDisposable>();
 
         /// <summary>HTTP requests sent and not yet answered.</summary>
-        public static int InFlight => Math.Max(0, Volatile.Read(ref _inFlight));
+        public static int InFlight => Volatile.Read(ref _inFlight);
 
         /// <summary>Starts counting (once per process).</summary>
         public static void Start()
         {
-            if (Interlocked.Exchange(ref _started, 1) == 1) return;
-            lock (Subscriptions) Subscriptions.Add(DiagnosticListener.AllListeners.Subscribe(new HttpWatch()));
+            if (Interlocked.Exchange(ref _started, 1) == 0) DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
         }
 
         void IObserver<DiagnosticListener>.OnNext(DiagnosticListener listener)
         {
-            if (listener.Name != "HttpHandlerDiagnosticListener") return;
-            lock (Subscriptions)
-                Subscriptions.Add(listener.Subscribe(this, (name, a, b) => name.StartsWith("System.Net.Http.HttpRequestOut", StringComparison.Ordinal)));
+            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this);
         }
 
         void IObserver<KeyValuePair<string, object>>.OnNext(KeyValuePair<string, object> e)

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using SELROZA.BendCalc.Dependency;
@@ -18,49 +18,25 @@ namespace SELROZA.BendCalc.Phone
 {
     public static class PhoneHost
     {
-        /// <summary>Environment variable that names the data folder when no folder is given.</summary>
-        public const string DataFolderVariable = "BENDCALC_PHONE_DATA";
-
-        /// <summary>The data folder used when neither an argument nor BENDCALC_PHONE_DATA names one.</summary>
-        public const string DefaultDataFolderName = "phone-data";
-
         static readonly object OutLock = new object();
-        static readonly List<string> ToastList = new List<string>();
         static readonly List<Exception> ErrorList = new List<Exception>();
         static List<Page> _shown = new List<Page>();
-        static bool _initialized;
+        static PhonePlatformServices _platform;
 
-        /// <summary>The phone's UI thread queue (its thread is the one that called Init).</summary>
+        /// <summary>The phone's UI thread queue.</summary>
         public static MainThread MainThread { get; } = new MainThread();
 
-        public static PhonePlatformServices Platform { get; private set; }
-
-        /// <summary>Where Application.Properties and other app files are kept (absolute path).</summary>
+        /// <summary>Where Application.Properties are kept (absolute path).</summary>
         public static string DataFolder { get; private set; }
 
         /// <summary>Where the host prints screens, toasts and messages; Console.Out unless replaced.</summary>
         public static TextWriter Out { get; set; } = Console.Out;
 
-        /// <summary>
-        /// What INetworkStatus.NetworkAvailable answers: online only when BENDCALC_SERVICE_URL points
-        /// the app at a service, so no run calls the app's written address.
-        /// </summary>
+        /// <summary>Online only when BENDCALC_SERVICE_URL points the app at a service, so no run calls the app's written address.</summary>
         public static bool NetworkAvailable { get; set; } = Environment.GetEnvironmentVariable("BENDCALC_SERVICE_URL") != null;
-
-        /// <summary>How long Settle waits at most for the app to come to rest.</summary>
-        public static TimeSpan SettleTimeout { get; set; } = TimeSpan.FromSeconds(15);
-
-        /// <summary>Settle stops waiting for unfinished `async void` work after this long without any main-thread activity.</summary>
-        public static TimeSpan IdleGrace { get; set; } = TimeSpan.FromSeconds(3);
-
-        /// <summary>How long the main thread must stay idle (nothing queued, nothing under way) before Settle ends.</summary>
-        public static TimeSpan QuietSpell { get; set; } = TimeSpan.FromMilliseconds(60);
 
         /// <summary>The running app (null before Start).</summary>
         public static Application App { get; private set; }
-
-        /// <summary>Every toast (IMessage) text since Init, oldest first.</summary>
-        public static IReadOnlyList<string> Toasts { get { lock (OutLock) return ToastList.ToList(); } }
 
         /// <summary>Exceptions that escaped to the main thread (the app would have crashed on a phone).</summary>
         public static IReadOnlyList<Exception> Errors { get { lock (OutLock) return ErrorList.ToList(); } }
@@ -69,156 +45,119 @@ namespace SELROZA.BendCalc.Phone
         public static bool QuitRequested { get; private set; }
 
         /// <summary>The pages shown now, outermost first (MainPage or top modal, then each container's current page).</summary>
-        public static IReadOnlyList<Page> PageChain => CurrentChain();
-
-        /// <summary>The page the user sees under any popup (the innermost page of PageChain).</summary>
-        public static Page CurrentPage => CurrentChain().LastOrDefault();
-
-        /// <summary>The open popups (Rg.Plugins.Popup stand-in), bottom first.</summary>
-        public static IReadOnlyList<PopupPage> Popups
+        public static List<Page> PageChain
         {
             get
             {
-                var stack = PopupNavigation.Instance.PopupStack;
-                return stack == null ? new List<PopupPage>() : stack.ToList();
+                var chain = new List<Page>();
+                var root = (App ?? Application.Current)?.MainPage;
+                var modals = root?.Navigation.ModalStack;
+                for (var page = modals?.Count > 0 ? modals.Last() : root; page != null; page = (page as IPageContainer<Page>)?.CurrentPage)
+                    chain.Add(page);
+                return chain;
             }
         }
 
-        /// <summary>The popup on top, or null.</summary>
+        /// <summary>The page the user sees under any popup (the innermost page of PageChain).</summary>
+        public static Page CurrentPage => PageChain.LastOrDefault();
+
+        /// <summary>The open popups (Rg.Plugins.Popup stand-in), bottom first.</summary>
+        public static List<PopupPage> Popups => PopupNavigation.Instance.PopupStack.ToList();
+
         public static PopupPage TopPopup => Popups.LastOrDefault();
 
-        /// <summary>The data folder from the first command-line argument, else BENDCALC_PHONE_DATA, else ./phone-data.</summary>
-        public static string ResolveDataFolder(string[] args = null)
-        {
-            var fromArgs = args?.FirstOrDefault(a => !string.IsNullOrWhiteSpace(a) && !a.StartsWith("-"));
-            if (!string.IsNullOrWhiteSpace(fromArgs)) return Path.GetFullPath(fromArgs);
-            var fromEnv = Environment.GetEnvironmentVariable(DataFolderVariable);
-            if (!string.IsNullOrWhiteSpace(fromEnv)) return Path.GetFullPath(fromEnv);
-            return Path.GetFullPath(DefaultDataFolderName);
-        }
+        /// <summary>The data folder from the first command-line argument, else $BENDCALC_PHONE_DATA, else ./phone-data.</summary>
+        public static string ResolveDataFolder(string[] args)
+            => Path.GetFullPath(args.FirstOrDefault() ?? Environment.GetEnvironmentVariable("BENDCALC_PHONE_DATA") ?? "phone-data");
 
         /// <summary>
-        /// Sets up the platform: Device.PlatformServices, Device.Info, the Phone idiom, and the
-        /// DependencyService services. Call again (e.g. in each test) to start over with another
-        /// data folder. The thread that calls into PhoneHost (Init, Start, Settle, Commands...) plays
-        /// the phone's main thread; drive the phone from one flow at a time.
+        /// Sets up the platform: Device.PlatformServices, Device.Info, the Phone idiom and the
+        /// DependencyService services. Call again (e.g. in each test) to start over with another data
+        /// folder. The thread that calls into PhoneHost plays the phone's main thread.
         /// </summary>
-        public static void Init(string dataFolder = null)
+        public static void Init(string dataFolder)
         {
-            DataFolder = Path.GetFullPath(string.IsNullOrWhiteSpace(dataFolder) ? ResolveDataFolder() : dataFolder);
-            Directory.CreateDirectory(DataFolder);
-
-            MainThread.AdoptCurrentThread();
-            HttpWatch.Start();
-            if (!_initialized)
+            using (MainThread.Enter())
             {
-                MainThread.UnhandledException += ReportError;
-                System.Threading.Tasks.TaskScheduler.UnobservedTaskException += (s, e) =>
+                DataFolder = Path.GetFullPath(dataFolder);
+                Directory.CreateDirectory(DataFolder);
+                HttpWatch.Start();
+                if (_platform == null)
                 {
-                    e.SetObserved();
-                    Error("unobserved task exception", e.Exception);
-                };
-                Platform = new PhonePlatformServices(MainThread);
-                _initialized = true;
-            }
-            else
-            {
-                Platform.CancelTimers();
-            }
+                    TaskScheduler.UnobservedTaskException += (s, e) =>
+                    {
+                        e.SetObserved();
+                        Error("unobserved task exception", e.Exception);
+                    };
+                    _platform = new PhonePlatformServices(MainThread);
+                }
+                _platform.CancelTimers();
+                Device.PlatformServices = _platform;
+                Device.Info = new PhoneDeviceInfo();
+                Device.SetIdiom(TargetIdiom.Phone);
+                Device.SetFlowDirection(FlowDirection.LeftToRight);
 
-            Device.PlatformServices = Platform;
-            Device.Info = new PhoneDeviceInfo();
-            Device.SetIdiom(TargetIdiom.Phone);
-            Device.SetFlowDirection(FlowDirection.LeftToRight);
+                DependencyService.Register<ISystemResourcesProvider, PhoneSystemResourcesProvider>();
+                DependencyService.Register<IDeserializer, PhonePropertyStore>();
+                DependencyService.Register<ILocalize, PhoneLocalize>();
+                DependencyService.Register<IMessage, PhoneMessage>();
+                DependencyService.Register<INetworkStatus, PhoneNetworkStatus>();
 
-            DependencyService.Register<ISystemResourcesProvider, PhoneSystemResourcesProvider>();
-            DependencyService.Register<IDeserializer, PhonePropertyStore>();
-            DependencyService.Register<ILocalize, PhoneLocalize>();
-            DependencyService.Register<IMessage, PhoneMessage>();
-            DependencyService.Register<INetworkStatus, PhoneNetworkStatus>();
-
-            // Loads the app's and the popup library's assemblies, so GetAssemblies lists them.
-            GC.KeepAlive(typeof(App).Assembly);
-            GC.KeepAlive(typeof(PopupNavigation).Assembly);
-
-            Dialogs.Subscribe();
-            Dialogs.Clear();
-            _shown = new List<Page>();
-            QuitRequested = false;
-            lock (OutLock)
-            {
-                ToastList.Clear();
-                ErrorList.Clear();
+                Dialogs.Clear();
+                _shown = new List<Page>();
+                QuitRequested = false;
+                lock (OutLock) ErrorList.Clear();
             }
         }
 
         /// <summary>Creates `new App()` and starts it as a phone does (Application.SendStart), then settles.</summary>
-        public static Application Start() => Start(() => new App());
-
-        /// <summary>Starts the application that <paramref name="create"/> makes.</summary>
-        public static Application Start(Func<Application> create)
+        public static Application Start()
         {
-            if (!_initialized) Init();
             using (MainThread.Enter())
             {
-                _shown = new List<Page>();
-                var app = create();
-                Application.SetCurrentApplication(app);
-                App = app;
-                app.SendStart();
+                App = new App();
+                Application.SetCurrentApplication(App);
+                App.SendStart();
                 Settle();
-                return app;
+                return App;
             }
         }
 
         /// <summary>
-        /// Lets the phone sleep (OnSleep, and Application.Properties saved, as when the user leaves
-        /// the app), closes open popups and dialogs, and stops the timers. Start begins a new run.
+        /// Lets the app sleep (OnSleep, and Application.Properties saved, as when the user leaves it),
+        /// closes open popups and alerts, and stops the timers. Start begins a new run.
         /// </summary>
         public static void Stop()
         {
             using (MainThread.Enter())
             {
-                var app = App;
-                if (app != null)
+                try
                 {
-                    try
-                    {
-                        app.SendSleep();
-                        Settle(TimeSpan.FromSeconds(5));
-                        // SendSleep saves fire-and-forget; save once more and wait, so nothing is lost.
-                        RunUntil(app.SavePropertiesAsync(), TimeSpan.FromSeconds(10));
-                    }
-                    catch (Exception ex)
-                    {
-                        Error("stopping the app", ex);
-                    }
+                    App.SendSleep();
+                    Settle(TimeSpan.FromSeconds(5));
+                    // SendSleep saves fire-and-forget; save once more and wait, so nothing is lost.
+                    RunUntil(App.SavePropertiesAsync(), TimeSpan.FromSeconds(10));
+                    for (int n = Popups.Count; n > 0; n--) RunUntil(PopupNavigation.Instance.PopAsync(false), TimeSpan.FromSeconds(5));
                 }
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
+                catch (Exception ex)
                 {
-                    int before = PopupNavigation.Instance.PopupStack.Count;
-                    try { RunUntil(PopupNavigation.Instance.PopAsync(false), TimeSpan.FromSeconds(5)); }
-                    catch (Exception ex) { Error("closing a popup", ex); break; }
-                    if (PopupNavigation.Instance.PopupStack.Count >= before) break;
+                    Error("stopping the app", ex);
                 }
                 Dialogs.Clear();
-                Platform?.CancelTimers();
+                _platform.CancelTimers();
                 MainThread.RunPending();
                 _shown = new List<Page>();
                 App = null;
             }
         }
 
-        /// <summary>Runs the main thread until <paramref name="task"/> ends (or the time is up), and returns its exception if any.</summary>
-        public static void RunUntil(System.Threading.Tasks.Task task, TimeSpan timeout)
+        /// <summary>Runs the main thread until <paramref name="task"/> ends (or the time is up); throws its exception if any.</summary>
+        static void RunUntil(Task task, TimeSpan timeout)
         {
-            using (MainThread.Enter())
-            {
-                var clock = Stopwatch.StartNew();
-                while (!task.IsCompleted && clock.Elapsed < timeout)
-                    MainThread.WaitAndRun(TimeSpan.FromMilliseconds(10));
-                if (task.IsFaulted) throw task.Exception.GetBaseException();
-            }
+            var clock = Stopwatch.StartNew();
+            while (!task.IsCompleted && clock.Elapsed < timeout)
+                MainThread.WaitAndRun(TimeSpan.FromMilliseconds(10));
+            if (task.IsFaulted) throw task.Exception.GetBaseException();
         }
 
         /// <summary>Asks the loop to end (the app called Quit, or the user typed `quit`).</summary>
@@ -226,15 +165,16 @@ namespace SELROZA.BendCalc.Phone
 
         /// <summary>
         /// Runs the main thread until the app is at rest: the queue is empty, no animation runs, no
-        /// HTTP request is under way and no `async void` handler is still working (unless a dialog
-        /// waits for the user, or nothing ran for IdleGrace), for at most SettleTimeout. After each round the shown pages get appearing/disappearing and their layout.
+        /// HTTP request is under way and no `async void` handler is still working (unless an alert
+        /// waits for the user, or nothing ran for 3 s), for at most 15 s. After each round the shown
+        /// pages get appearing/disappearing and their layout.
         /// </summary>
         public static void Settle(TimeSpan? timeout = null)
         {
             using (MainThread.Enter())
             {
                 var clock = Stopwatch.StartNew();
-                var limit = timeout ?? SettleTimeout;
+                var limit = timeout ?? TimeSpan.FromSeconds(15);
                 var lastActivity = clock.Elapsed;
                 while (true)
                 {
@@ -243,22 +183,20 @@ namespace SELROZA.BendCalc.Phone
                     if (MainThread.Pending > 0) continue;
                     if (clock.Elapsed >= limit) break;
 
-                    bool animating = PhoneTicker.Running;
-                    bool asking = HttpWatch.InFlight > 0;
                     bool working = MainThread.OutstandingOperations > 0 && Dialogs.Current == null
-                                   && clock.Elapsed - lastActivity < IdleGrace;
-                    if (animating || asking || working)
+                                   && clock.Elapsed - lastActivity < TimeSpan.FromSeconds(3);
+                    if (PhoneTicker.Running || HttpWatch.InFlight > 0 || working)
                     {
                         if (MainThread.WaitAndRun(TimeSpan.FromMilliseconds(20)) > 0) lastActivity = clock.Elapsed;
                         continue;
                     }
                     // A short quiet spell catches continuations coming back from the thread pool.
-                    if (MainThread.WaitAndRun(QuietSpell) == 0)
+                    if (MainThread.WaitAndRun(TimeSpan.FromMilliseconds(60)) > 0) lastActivity = clock.Elapsed;
+                    else
                     {
                         UpdatePages();
                         if (MainThread.Pending == 0 && HttpWatch.InFlight == 0 && !PhoneTicker.Running) break;
                     }
-                    else lastActivity = clock.Elapsed;
                 }
             }
         }
@@ -284,18 +222,12 @@ namespace SELROZA.BendCalc.Phone
         /// (so layout and DisplayAlert work), send Disappearing to pages that left the screen and
         /// Appearing to those that came, and lay each shown page and popup out at 360x640.
         /// </summary>
-        public static void UpdatePages()
+        static void UpdatePages()
         {
-            using (MainThread.Enter()) UpdatePagesNow();
-        }
-
-        static void UpdatePagesNow()
-        {
-            var chain = CurrentChain();
-            var popups = Popups;
-
-            foreach (var page in chain) MarkRendered(page);
-            foreach (var popup in popups) MarkRendered(popup);
+            var chain = PageChain;
+            var shown = chain.Concat<Page>(Popups).ToList();
+            foreach (var element in shown.SelectMany(Screen.Tree).OfType<VisualElement>())
+                if (!element.IsPlatformEnabled) Guard("showing " + element.GetType().Name, () => element.IsPlatformEnabled = true);
 
             var gone = _shown.Where(p => !chain.Contains(p)).Reverse().ToList();
             var come = chain.Where(p => !_shown.Contains(p)).ToList();
@@ -304,36 +236,7 @@ namespace SELROZA.BendCalc.Phone
             foreach (var page in come) Guard("appearing of " + page.GetType().Name, page.SendAppearing);
 
             var screen = new Rectangle(0, 0, PhoneDeviceInfo.Width, PhoneDeviceInfo.Height);
-            foreach (var page in chain) Guard("layout of " + page.GetType().Name, () => page.Layout(screen));
-            foreach (var popup in popups) Guard("layout of " + popup.GetType().Name, () => popup.Layout(screen));
-        }
-
-        static List<Page> CurrentChain()
-        {
-            var chain = new List<Page>();
-            var app = App ?? Application.Current;
-            var root = app?.MainPage;
-            if (root == null) return chain;
-            var modals = root.Navigation?.ModalStack;
-            if (modals != null && modals.Count > 0) root = modals[modals.Count - 1];
-            for (var page = root; page != null && !chain.Contains(page);)
-            {
-                chain.Add(page);
-                if (page is IPageContainer<Page> container) page = container.CurrentPage;
-                else if (page is FlyoutPage flyout) page = flyout.Detail;
-                else if (page is MasterDetailPage masterDetail) page = masterDetail.Detail;
-                else page = null;
-            }
-            return chain;
-        }
-
-        static void MarkRendered(Element root)
-        {
-            foreach (var element in Screen.Tree(root))
-            {
-                if (element is VisualElement visual && !visual.IsPlatformEnabled)
-                    Guard("showing " + element.GetType().Name, () => visual.IsPlatformEnabled = true);
-            }
+            foreach (var page in shown) Guard("layout of " + page.GetType().Name, () => page.Layout(screen));
         }
 
         static void Guard(string what, Action action)
@@ -342,28 +245,12 @@ namespace SELROZA.BendCalc.Phone
             catch (Exception ex) { Error(what, ex); }
         }
 
-        /// <summary>Prints one line to Out.</summary>
-        public static void WriteLine(string line)
-        {
-            lock (OutLock) { Out.WriteLine(line); Out.Flush(); }
-        }
+        public static void WriteLine(string line) => Write(line + Environment.NewLine);
 
-        /// <summary>Prints text as it is to Out.</summary>
         public static void Write(string text)
         {
             lock (OutLock) { Out.Write(text); Out.Flush(); }
         }
-
-        internal static void Toast(string text)
-        {
-            lock (OutLock)
-            {
-                ToastList.Add(text);
-                Out.WriteLine("TOAST: " + Screen.Flatten(text));
-            }
-        }
-
-        static void ReportError(Exception ex) => Error("unhandled exception on the main thread", ex);
 
         internal static void Error(string what, Exception ex)
         {
@@ -371,15 +258,10 @@ namespace SELROZA.BendCalc.Phone
             {
                 ErrorList.Add(ex);
                 Out.WriteLine("ERROR: " + what + ": " + ex.GetType().FullName + ": " + ex.Message);
-                var inner = ex.InnerException;
-                while (inner != null)
-                {
-                    Out.WriteLine("  inner: " + inner.GetType().FullName + ": " + inner.Message);
-                    ex = inner;
-                    inner = inner.InnerException;
-                }
-                foreach (var frame in (ex.StackTrace ?? "").Split('\n').Select(l => l.TrimEnd()).Where(l => l.Length > 0).Take(8))
-                    Out.WriteLine("  " + frame.Trim());
+                for (; ex.InnerException != null; ex = ex.InnerException)
+                    Out.WriteLine("  inner: " + ex.InnerException.GetType().FullName + ": " + ex.InnerException.Message);
+                foreach (var frame in (ex.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(8))
+                    Out.WriteLine("  " + frame);
             }
         }
     }

@@ -11,18 +11,9 @@ namespace SELROZA.BendCalc.Phone
     {
         public static int Main(string[] args)
         {
-            if (Array.Exists(args, a => a == "-h" || a == "--help"))
-            {
-                Console.WriteLine("usage: Phone [DATA_FOLDER]   (default: $" + PhoneHost.DataFolderVariable + ", else ./" + PhoneHost.DefaultDataFolderName + ")");
-                Console.WriteLine(Commands.Help);
-                return 0;
-            }
-
-            var dataFolder = PhoneHost.ResolveDataFolder(args);
-            PhoneHost.Init(dataFolder);
-            bool echo = Console.IsInputRedirected;
+            using var mainThread = PhoneHost.MainThread.Enter();
+            PhoneHost.Init(PhoneHost.ResolveDataFolder(args));
             PhoneHost.WriteLine("phone: data folder " + PhoneHost.DataFolder + " (type help for the commands)");
-
             try
             {
                 PhoneHost.Start();
@@ -36,37 +27,30 @@ namespace SELROZA.BendCalc.Phone
 
             // Standard input is read on its own thread; its lines wait here for the main thread.
             var lines = new BlockingCollection<string>();
-            var reader = new Thread(() =>
+            new Thread(() =>
             {
-                try
-                {
-                    string line;
-                    while ((line = Console.ReadLine()) != null) lines.Add(line);
-                }
-                catch (Exception) { }
-                finally { lines.CompleteAdding(); }
-            }) { IsBackground = true, Name = "stdin" };
-            reader.Start();
+                for (string line; (line = Console.ReadLine()) != null;) lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
 
             while (!PhoneHost.QuitRequested)
             {
                 if (lines.TryTake(out var command))
                 {
-                    if (echo) PhoneHost.WriteLine("> " + command);
+                    if (Console.IsInputRedirected) PhoneHost.WriteLine("> " + command);
                     if (!Commands.Execute(command)) break;
-                    continue;
                 }
-                if (lines.IsCompleted)
+                else if (lines.IsCompleted)
                 {
                     // End of the input: the user leaves the app.
                     PhoneHost.Stop();
                     break;
                 }
                 // Idle: answers, timers and animations still run, and the screen follows them.
-                if (PhoneHost.MainThread.WaitAndRun(TimeSpan.FromMilliseconds(50)) > 0)
+                else if (PhoneHost.MainThread.WaitAndRun(TimeSpan.FromMilliseconds(50)) > 0)
                 {
                     PhoneHost.Settle();
-                    Screen.PrintIfChanged();
+                    Screen.Print(onlyIfChanged: true);
                 }
             }
             if (PhoneHost.App != null) PhoneHost.Stop();
