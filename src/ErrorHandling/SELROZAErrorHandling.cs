@@ -46,12 +46,18 @@ namespace SELROZA.BendCalc.ErrorHandling
         static void Handle(Exception ex, bool informUser, UserFriendlyErrorMessage userFriendlyMessage, string methodId)
         {
             AppcenterAnalyticEvents.Instance.LogExceptionEvent(methodId ?? ex.TargetSite?.Name ?? "", ex);
-            var page = Application.Current?.MainPage;
-            if (informUser && page != null)
+            if (informUser && Application.Current?.MainPage != null)
             {
-                Device.BeginInvokeOnMainThread(() => page.DisplayAlert(Translator.Instance.Translate("ErrorAlertTitle"),
-                    Translator.Instance.Translate(userFriendlyMessage.ToString()), Translator.Instance.Translate("ErrorAlertBtnText")));
+                Device.BeginInvokeOnMainThread(() => ShowError(Translator.Instance.Translate(userFriendlyMessage.ToString())));
             }
+        }
+
+        /// <summary>
+        /// Shows a message to the user as an error alert on the main page.
+        /// </summary>
+        public static void ShowError(string message)
+        {
+            Application.Current.MainPage.DisplayAlert(Translator.Instance.Translate("ErrorAlertTitle"), message, Translator.Instance.Translate("ErrorAlertBtnText"));
         }
     }
 

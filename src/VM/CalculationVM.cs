@@ -99,7 +99,7 @@ namespace SELROZA.BendCalc.VM
         private void ShareFailed(string message)
         {
             IsBusy = false;
-            Application.Current.MainPage.DisplayAlert(Translator.Instance.Translate("ErrorAlertTitle"), message, Translator.Instance.Translate("ErrorAlertBtnText"));
+            ErrorHandling.SELROZAErrorHandling.ShowError(message);
         }
 
         #endregion AppShareResults

@@ -224,7 +224,7 @@ namespace SELROZA.BendCalc.VM
         void ShowError(string message)
         {
             IsBusy = false;
-            Application.Current.MainPage.DisplayAlert(Translator.Instance.Translate("ErrorAlertTitle"), message, Translator.Instance.Translate("ErrorAlertBtnText"));
+            ErrorHandling.SELROZAErrorHandling.ShowError(message);
         }
     }
 }
