@@ -188,7 +188,7 @@ namespace SELROZA.BendCalc.VM
         /// The list item is the stored calculation itself. It opens on its results page without
         /// going through the steps; LoadingCalc keeps AppResultsVM locked while it loads.
         /// </summary>
-        private void LoadCalculation(object item)
+        private async void LoadCalculation(object item)
         {
             // The list sends null when its selection is cleared.
             if (!(item is Calculation calculation))
@@ -203,8 +203,10 @@ namespace SELROZA.BendCalc.VM
             loadedTargetBendingAngle = calculation.InputForBendCalculation.TargetBendingAngle;
             loadedSliderFrictionIndex = calculation.SliderFrictionIndex;
 
-            // No navigation message covers this, so the page is pushed here.
-            Application.Current.MainPage.Navigation.PushAsync(new Pages.AppResults());
+            // No navigation message covers this, so the page is pushed here. Once it has appeared
+            // the load is done, and the page is unlocked.
+            await Application.Current.MainPage.Navigation.PushAsync(new Pages.AppResults());
+            CalculationMessenger.Instance.Send(SET_LOCK, false);
         }
 
         private async void DeleteCalculation(object item)

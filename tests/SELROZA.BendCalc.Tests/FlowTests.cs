@@ -77,8 +77,12 @@ namespace SELROZA.BendCalc.Tests
             Do("select FrontPageListViewStoredCalculations 0");
             AssertPage("AppResults");
             Assert.Equal(opening, Text("ImageLabelResultsOpeningAngleAtMaximalStroke"));
-            Do("back", "delete FrontPageListViewStoredCalculations 0");
-            Assert.Empty(Rows("FrontPageListViewStoredCalculations"));
+            Do("type AppResultsOpeningAngle 100");
+            Assert.NotEqual(opening, Text("ImageLabelResultsOpeningAngleAtMaximalStroke"));
+            Do("back"); // the changed calculation is stored beside the opened one
+            Assert.Equal(2, Rows("FrontPageListViewStoredCalculations").Length);
+            Do("delete FrontPageListViewStoredCalculations 0");
+            Assert.Single(Rows("FrontPageListViewStoredCalculations"));
         }
 
         [Fact] // job 1: an app that must update
@@ -155,11 +159,15 @@ namespace SELROZA.BendCalc.Tests
             Do("tap FrontPageBtnStartApp", "pick AppStep1PickerSteelBrand 0", "pick AppStep1PickerSteelType 0");
             Assert.Equal("in", Text("AppStep1SteelThickness/CustomEntryWithStepperUnitLbl"));
             Assert.Equal("0.250", Text("AppStep1SteelThickness/CustomEntryWithStepperEntry"));
+            var bendLengthFeet = Number("AppStep1BendLength/CustomEntryWithStepperEntry") / 12;
             Do("tap AppStep1BtnNext", "pick AppStep2PickerDieType 0", "tap AppStep2BtnNext");
             Assert.Equal("lbf", Text("ImageLabelResultsBendForceNewtonsUnitText"));
             Assert.Equal("in", Text("ImageLabelResultsPunchDepthUnitText"));
             // About 1 in here; the same depth in millimetres would be about 26.
             Assert.InRange(Number("ImageLabelResultsPunchDepth"), 0.2, 3);
+            Assert.InRange(Number("ImageLabelResultsBendForceTonsMeter"), 0.9 * Number("ImageLabelResultsBendForceTons") / bendLengthFeet, 1.1 * Number("ImageLabelResultsBendForceTons") / bendLengthFeet);
+            // The accuracy in millimetres would be about 0.8.
+            Assert.InRange(double.Parse(Regex.Match(Text("ImageLabelResultsPunchDepthAccuracyDetails"), @"[\d.]+").Value, System.Globalization.CultureInfo.InvariantCulture), 0.001, 0.1);
         }
     }
 }

@@ -242,7 +242,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
             outValues.PunchDepthAccuracy = Math.Round(PunchDepthErrorMarginCalculatedInMillimetersValue, 1);
             if (unitWasImperialAndWasChanged)
             {
-                outValues.PunchDepthAccuracy = Math.Round(PunchDepthErrorMarginCalculatedInMillimetersValue, 3);
+                outValues.PunchDepthAccuracy = Math.Round(ConversionHelper.ConvertMeasurement(PunchDepthErrorMarginCalculatedInMillimetersValue, Unit.Metric, Unit.Imperial), 3);
             }
 
             return outValues;

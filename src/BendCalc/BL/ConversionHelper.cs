@@ -59,8 +59,8 @@ namespace SELROZA.BendCalc.BendCalc.BL
         }
 
         /// <summary>
-        /// Uses a factor of 79.1968975, dividing when converting to imperial and multiplying when
-        /// converting to metric.
+        /// Tonnes per metre to short tons per foot: 1.102311310924 / 3.280839895, multiplying when
+        /// converting to imperial and dividing when converting to metric.
         /// </summary>
         public static double ConvertForcePerMeasurement(double value, Unit fromMeasurementUnit, Unit toMeasurementUnit)
         {
@@ -70,9 +70,9 @@ namespace SELROZA.BendCalc.BendCalc.BL
             }
 
             if (toMeasurementUnit == Unit.Imperial)
-                return value / 79.1968975;
+                return value * (1.102311310924 / 3.280839895);
             else
-                return value * 79.1968975; ;
+                return value / (1.102311310924 / 3.280839895); ;
         }
 
         /// <summary>
