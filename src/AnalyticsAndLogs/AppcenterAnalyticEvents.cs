@@ -18,16 +18,14 @@ namespace SELROZA.BendCalc.AnalyticsAndLogs
 
 		private AppcenterAnalyticEvents()
 		{
-			// Both this value and the "now" values below are default(DateTime), so
-			// MinutesFromAppInit is always 0.
-			initializationTimestamp = default(DateTime);
+			initializationTimestamp = DateTime.Now;
 		}
 
 		public void TrackNavigationToPage(string pageName)
 		{
 			try
 			{
-				DateTime now = default(DateTime);
+				DateTime now = DateTime.Now;
 				TimeSpan sinceInit = now.Subtract(initializationTimestamp);
 				Analytics.TrackEvent("NavigationTo", new Dictionary<string, string>
 				{
@@ -51,7 +49,7 @@ namespace SELROZA.BendCalc.AnalyticsAndLogs
 		{
 			try
 			{
-				DateTime now = default(DateTime);
+				DateTime now = DateTime.Now;
 				TimeSpan sinceInit = now.Subtract(initializationTimestamp);
 				Analytics.TrackEvent("tapControl", new Dictionary<string, string>
 				{

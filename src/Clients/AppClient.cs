@@ -35,10 +35,7 @@ namespace SELROZA.BendCalc.Clients
                 // is 864,000,000,000 ticks. A null user throws here and is reported like any other
                 // failure.
                 HttpResponseMessage response = await client.GetAsync(appConfig.ServiceEndPointGetStartupData+"?appVersion="+appConfig.AppVersion+"&appName="+appConfig.AppName+ "&userId=" + u.LongId.ToString() + "&regId=" + u.RegistrationId.ToString()+ "&currentTermsDate=" + currentTermsDate.Ticks.ToString()+"&device="+Xamarin.Forms.Device.RuntimePlatform);
-                await ProcessResponse<SELROZA.BendCalc.Models.StartUpDTO>(response, AppInitializeMessenger.AppInitMessages.APP_CLIENT_RESPONSE_STARTUP_DATA);
-                // Also returns true when ProcessResponse sees a non-success status. Only an
-                // exception gives false.
-                return true;
+                return await ProcessResponse<SELROZA.BendCalc.Models.StartUpDTO>(response, AppInitializeMessenger.AppInitMessages.APP_CLIENT_RESPONSE_STARTUP_DATA);
             } catch (System.Threading.Tasks.TaskCanceledException exc) { //if a timeout, TaskCancellationException will be thrown
                 SELROZAErrorHandling.HandleException(exc, userShowInform: true, userFriendlyMessage: SELROZAErrorHandling.UserFriendlyErrorMessage.ServerError);
                 return false;

@@ -63,7 +63,7 @@ namespace SELROZA.BendCalc.CustomUIControls
                                   returnType: typeof(Boolean),
                                   declaringType: typeof(CustomRadioButton),
                                   defaultBindingMode: BindingMode.OneWayToSource,
-                                  propertyChanged: (bo, ov, nv) => ((CustomRadioButton)bo).IsEnabled = (Boolean)nv,
+                                  propertyChanged: (bo, ov, nv) => ((CustomRadioButton)bo).IsRadioBtnEnabled = (Boolean)nv,
                                   defaultValue: false);
 
         public static readonly BindableProperty TextColorHeaderProperty =
@@ -130,11 +130,12 @@ namespace SELROZA.BendCalc.CustomUIControls
         /// </summary>
         private bool _enabled = true;
         /// <summary>
-        /// The header colours are kept here and not on the label, because the label shows a colour
-        /// derived from the current state.
+        /// The header and description colours are kept here and not on the labels, because the
+        /// labels show a colour derived from the current state.
         /// </summary>
         private Color _selectedHeaderColor = Color.Black;
         private Color _unselectedHeaderColor = Color.Black;
+        private Color _descriptionColor = Color.Black;
 
         /********************** Properties **********************/
         public bool IsSelected
@@ -231,13 +232,12 @@ namespace SELROZA.BendCalc.CustomUIControls
         {
             get
             {
-                // Returns the label's current colour, which UpdateRadioIconAndStyle may already
-                // have replaced.
-                return RadioButtonDescription.TextColor;
+                return _descriptionColor;
             }
             set
             {
-                RadioButtonDescription.TextColor = value;
+                _descriptionColor = value;
+                UpdateRadioIconAndStyle();
             }
         }
 

@@ -32,7 +32,7 @@ namespace SELROZA.BendCalc.Extensions
 
         public static async Task<bool> SetSkipWelcome()
         {
-            Current.Properties.Add(SKIP_WELCOME, true);
+            Current.Properties[SKIP_WELCOME] = true;
             await Current.SavePropertiesAsync();
             return SkipWelcome();
         }

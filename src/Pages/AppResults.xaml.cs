@@ -378,10 +378,10 @@ namespace SELROZA.BendCalc.Pages
                 //Define the Centered and Big-Sized Default View (iPhone7/8 and bigger)
                 ////Define the position of the Images
                 rect = new Rectangle(0.5, 0, 350d, 350d);
-                // Only the two plain diagram areas get new bounds in this branch. The VDie areas
-                // keep the bounds they already had.
                 AbsoluteLayout.SetLayoutBounds(AppResultsBendingImageAbsoluteLayoutArea, rect);
                 AbsoluteLayout.SetLayoutBounds(AppResultsInputBendingImageAbsoluteLayoutArea, rect);
+                AbsoluteLayout.SetLayoutBounds(AppResultsBendingImageAbsoluteLayoutAreaVDie, rect);
+                AbsoluteLayout.SetLayoutBounds(AppResultsInputBendingImageAbsoluteLayoutAreaVDie, rect);
 
                 ////Define the Header for the Parameters (Top)
                 rect = new Rectangle(0.5, 0.06, 200d, 50d);

@@ -139,6 +139,7 @@ namespace SELROZA.BendCalc.Translations
                 info == "zh-CN" ||
                 info == "ja-JP" ||
                 info == "cs-CZ" ||
+                info == "pl-PL" ||
                 info == "th-TH" ||
                 info == "id-ID"
             )

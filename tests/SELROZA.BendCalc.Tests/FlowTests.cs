@@ -3,6 +3,8 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using SELROZA.BendCalc.Phone;
 using SELROZA.BendCalc.SharedState;
+using SELROZA.BendCalc.Translations;
+using Xamarin.Forms;
 using Xunit;
 using static SELROZA.BendCalc.Tests.TestPhone;
 
@@ -77,6 +79,9 @@ namespace SELROZA.BendCalc.Tests
             Do("select FrontPageListViewStoredCalculations 0");
             AssertPage("AppResults");
             Assert.Equal(opening, Text("ImageLabelResultsOpeningAngleAtMaximalStroke"));
+            PhoneHost.CurrentPage.Layout(new Rectangle(0, 0, 300, 640));
+            Do("show"); // laid out at the phone's 360 again: every diagram area takes the wide bounds
+            Assert.Equal(350, AbsoluteLayout.GetLayoutBounds(PhoneHost.CurrentPage.FindByName<View>("AppResultsBendingImageAbsoluteLayoutAreaVDie")).Width);
             Do("type AppResultsOpeningAngle 100");
             Assert.NotEqual(opening, Text("ImageLabelResultsOpeningAngleAtMaximalStroke"));
             Do("back"); // the changed calculation is stored beside the opened one
@@ -143,6 +148,16 @@ namespace SELROZA.BendCalc.Tests
         [Fact] // job 9: language
         public void SpanishAppliesAtOnceAndAfterARestart()
         {
+            Environment.SetEnvironmentVariable("BENDCALC_PHONE_LOCALE", "pl-PL");
+            try
+            {
+                Start();
+                Assert.Equal("pl-PL", Translator.Instance.ci.Name); // a supported phone language is taken at start
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("BENDCALC_PHONE_LOCALE", null);
+            }
             var folder = StartAtFrontPage();
             Do("tap TemplateBtnSettings", "pick SettingsPickerUILanguage 1", "back", "tap FrontPageBtnStartApp");
             Assert.Equal("Marca del acero", Text("AppStep1LblSteelBrand"));

@@ -242,7 +242,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
             outValues.PunchDepthAccuracy = Math.Round(PunchDepthErrorMarginCalculatedInMillimetersValue, 1);
             if (unitWasImperialAndWasChanged)
             {
-                outValues.PunchDepthAccuracy = Math.Round(ConversionHelper.ConvertMeasurement(PunchDepthErrorMarginCalculatedInMillimetersValue, Unit.Metric, Unit.Imperial), 3);
+                outValues.PunchDepthAccuracy = Math.Round(ConversionHelper.ConvertMeasurement(beta2True.PunchDepthErrorMargin, Unit.Metric, Unit.Imperial), 3);
             }
 
             return outValues;
@@ -272,11 +272,14 @@ namespace SELROZA.BendCalc.BendCalc.BL
             var beforeFactorRow = factors.TestTable.First(x => x.Index == index);
             var afterFactorRow = beforeFactorRow;
 
-            // Index 10 is treated as the last row; it pairs with itself, giving a zero denominator
-            // in the slope.
+            // Index 10 is treated as the last row; at or beyond it the row's own factor holds.
             if (index < 10)
             {
                 afterFactorRow = factors.TestTable.First(x => x.Index == index + 1);
+            }
+            else
+            {
+                return bendDirection != default(BendCalcBendDirection) ? beforeFactorRow.FactorTransverse_T : beforeFactorRow.FactorLongitudinal_L;
             }
 
             var FactorTimesL = beforeFactorRow.FactorLongitudinal_L + (afterFactorRow.FactorLongitudinal_L - beforeFactorRow.FactorLongitudinal_L) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);

@@ -23,7 +23,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
 			BendCalcResultsDTO dto = new BendCalcResultsDTO
 			{
 				TranslationsLanguage = Translator.Instance.ci.Name,
-				PhoneDateTimeZoneOffset = DependencyService.Get<ILocalize>().GetCurrentTimeZoneInfo().BaseUtcOffset,
+				PhoneDateTimeZoneOffset = DependencyService.Get<ILocalize>().GetCurrentTimeZoneInfo().GetUtcOffset(DateTime.Now),
 				ShareToEmail = shareToEmail,
 				CalculationName = calc.InputForBendCalculation.MaterialThickness_t_Unitmm.ToString() + " " + calc.SteelThicknessUnitText
 								+ " " + calc.PickerSteelTypeSelectedStringFormatted + " - "

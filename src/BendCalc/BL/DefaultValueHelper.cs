@@ -97,6 +97,8 @@ namespace SELROZA.BendCalc.BendCalc.BL
             if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && dieWidth > 3) dieWidth = Math.Round(dieWidth, 0);
             if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && punchRadius > 3) punchRadius = Math.Round(punchRadius, 0);
 
+            // Each grade starts from the unit's own thickness increment.
+            Instance.DefaultValues.Increment.SteelThickness = (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric ? DefaultDataLoader.LoadMetricDefaults() : DefaultDataLoader.LoadImperialDefaults()).Increment.SteelThickness;
             //if thickness < 3 mm -> use a ten times finer thickness increment
             if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && LocalState.Instance.CurrentCalculation.InputForBendCalculation.SteelGrade.ThicknessMax < 3 && Instance.DefaultValues.Increment.SteelThickness == DefaultDataLoader.LoadMetricDefaults().Increment.SteelThickness)
             {
