@@ -100,11 +100,11 @@ namespace SELROZA.BendCalc.BendCalc.BL
             // Each grade starts from the unit's own thickness increment.
             Instance.DefaultValues.Increment.SteelThickness = (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric ? DefaultDataLoader.LoadMetricDefaults() : DefaultDataLoader.LoadImperialDefaults()).Increment.SteelThickness;
             //if thickness < 3 mm -> use a ten times finer thickness increment
-            if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && LocalState.Instance.CurrentCalculation.InputForBendCalculation.SteelGrade.ThicknessMax < 3 && Instance.DefaultValues.Increment.SteelThickness == DefaultDataLoader.LoadMetricDefaults().Increment.SteelThickness)
+            if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && LocalState.Instance.CurrentCalculation.InputForBendCalculation.SteelGrade.ThicknessMax < 3)
             {
                 Instance.DefaultValues.Increment.SteelThickness = Instance.DefaultValues.Increment.SteelThickness / 10;
             }
-            else if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Imperial && LocalState.Instance.CurrentCalculation.InputForBendCalculation.SteelGrade.ThicknessMaxImperial < 0.12 && Instance.DefaultValues.Increment.SteelThickness == DefaultDataLoader.LoadImperialDefaults().Increment.SteelThickness) //0.1181 inch is exactly 3mm, so 0.12 is used as the limit
+            else if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Imperial && LocalState.Instance.CurrentCalculation.InputForBendCalculation.SteelGrade.ThicknessMaxImperial < 0.12) //0.1181 inch is exactly 3mm, so 0.12 is used as the limit
             {
                 Instance.DefaultValues.Increment.SteelThickness = Instance.DefaultValues.Increment.SteelThickness / 10;
             }
