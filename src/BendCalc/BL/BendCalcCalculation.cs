@@ -45,7 +45,6 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
             //Oftast använder vi metric_mm som enhet på alla värden
             double L01 = referenceValues.ReferenceDieWidth_W_Unitmm / 2;//fvss
-            double W01 = referenceValues.ReferenceDieWidth_W_Unitmm;
             double Rk1 = referenceValues.ReferencePunchRadius_Rk_Unitmm;
             double Rd1 = referenceValues.ReferenceDieRadius_Rd_Unitmm;
             double B1 = referenceValues.ReferenceLengthOfBend_B_Unitmm;
@@ -66,8 +65,6 @@ namespace SELROZA.BendCalc.BendCalc.BL
             double t2 = userInputValues.MaterialThickness_t_Unitmm;
             double ALFA2 = userInputValues.TargetBendingAngle;
             double c2Angle = userInputValues.DieAngle;
-
-            var BendDirection = userInputValues.BendDirection;
 
             // Picks a thickness-interpolated factor for the bend direction and scales every
             // reference force by it.
@@ -124,13 +121,13 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
             // Beyond the peak, rows are added every 0.3 degrees up to about 89 degrees at constant
             // peak moment. Example: peak at 50 degrees gives 130 extra rows.
-            double Bval = (89.0 - B1M1max) / 0.3;
-            for (double i = 0.0; i <= Bval; i++)
+            double extraRowCount = (89.0 - B1M1max) / 0.3;
+            for (double i = 0.0; i <= extraRowCount; i++)
             {
 
                 //För att skapa nya värden mellan vinkel - moment formeln
 
-                var b = new Beta1LoopResult()
+                var extendedRow = new Beta1LoopResult()
                 {
                     Beta1_b_degr = B1M1max + i * 0.3,
                     Beta1_M1 = M1max,
@@ -138,7 +135,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
                     Beta1_Lm1 = L01 - (Rk1 + Rd1) * Math.Sin((B1M1max + i * 0.3) * Math.PI / 180)
                 };
 
-                beta1.Add(b);
+                beta1.Add(extendedRow);
             }
 
 
@@ -159,13 +156,13 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
 
             // Seed row: at zero bend angle both moment arms equal half the die width.
-            var b2 = new Beta2LoopResult
+            var seedRow = new Beta2LoopResult
             {
                 Beta2_Lm2 = W02 / 2,
                 Beta2_LN2 = W02 / 2
             };
 
-            beta2.Add(b2);
+            beta2.Add(seedRow);
             // Each user row is built from the previous user row and the reference rows around it,
             // so beta2[i] always matches beta1[i]; the loop stops at the first row reaching the
             // target angle.
@@ -236,11 +233,11 @@ namespace SELROZA.BendCalc.BendCalc.BL
             outValues.OpeningAngleAtMaximalStrokeAccuracy = Math.Round(outValues.SpringBack_SB_Unitdegr * 0.1, 1);
             outValues.SpringbackAccuracy = Math.Round(outValues.SpringBack_SB_Unitdegr * 0.1, 1);
 
-            var unitWasImperialAndWasChanged = outUserInputValues.UnitSystemForReturningResults == Unit.Imperial;
+            var resultsAreImperial = outUserInputValues.UnitSystemForReturningResults == Unit.Imperial;
 
             var PunchDepthErrorMarginCalculatedInMillimetersValue = Math.Round(beta2True.PunchDepthErrorMargin, 1);
             outValues.PunchDepthAccuracy = Math.Round(PunchDepthErrorMarginCalculatedInMillimetersValue, 1);
-            if (unitWasImperialAndWasChanged)
+            if (resultsAreImperial)
             {
                 outValues.PunchDepthAccuracy = Math.Round(ConversionHelper.ConvertMeasurement(beta2True.PunchDepthErrorMargin, Unit.Metric, Unit.Imperial), 3);
             }
@@ -282,10 +279,10 @@ namespace SELROZA.BendCalc.BendCalc.BL
                 return bendDirection != default(BendCalcBendDirection) ? beforeFactorRow.FactorTransverse_T : beforeFactorRow.FactorLongitudinal_L;
             }
 
-            var FactorTimesL = beforeFactorRow.FactorLongitudinal_L + (afterFactorRow.FactorLongitudinal_L - beforeFactorRow.FactorLongitudinal_L) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
-            var FactorTimesT = beforeFactorRow.FactorTransverse_T + (afterFactorRow.FactorTransverse_T - beforeFactorRow.FactorTransverse_T) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
+            var interpolatedFactorL = beforeFactorRow.FactorLongitudinal_L + (afterFactorRow.FactorLongitudinal_L - beforeFactorRow.FactorLongitudinal_L) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
+            var interpolatedFactorT = beforeFactorRow.FactorTransverse_T + (afterFactorRow.FactorTransverse_T - beforeFactorRow.FactorTransverse_T) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
             // The default direction takes the longitudinal factor, any other the transverse one.
-            return bendDirection != default(BendCalcBendDirection) ? FactorTimesT : FactorTimesL;
+            return bendDirection != default(BendCalcBendDirection) ? interpolatedFactorT : interpolatedFactorL;
         }
 
         private Beta1LoopResult CalcBeta1(double S_of_i, double F_of_i, double L01, double Rk1, double Rd1, double t1, double B1, double C)
@@ -316,10 +313,9 @@ namespace SELROZA.BendCalc.BendCalc.BL
             //Beta (B1)___________________________________________________________________
             double A = (Rk1 + Rd1 + t1);//[mm] 
 
-            double S_i_minus1 = S_of_i;
             // Solves the bend angle from the punch stroke for arm L01 and offset Rk+Rd+t; returns
             // NaN if the root argument goes negative.
-            double Beta1 = Math.Asin((L01 * A + Math.Sqrt(Math.Pow(L01, 2) + Math.Pow(S_i_minus1 - A, 2) - Math.Pow(A, 2)) * (S_i_minus1 - A)) / (Math.Pow(L01, 2) + Math.Pow(S_i_minus1 - A, 2)));
+            double Beta1 = Math.Asin((L01 * A + Math.Sqrt(Math.Pow(L01, 2) + Math.Pow(S_of_i - A, 2) - Math.Pow(A, 2)) * (S_of_i - A)) / (Math.Pow(L01, 2) + Math.Pow(S_of_i - A, 2)));
 
             double benderAngle = Beta1 * 180 / Math.PI;
 
@@ -332,16 +328,15 @@ namespace SELROZA.BendCalc.BendCalc.BL
             //M1 secton_____________________________________________________________________
 
             double M_of_1 = 0;
-            double Beta_2 = Beta1;
             // At zero angle the moment stays 0 so early rows add nothing.
             if (benderAngle > 0)
             {
                 // Half the compensated force times the moment arm, divided by cos^2 of the angle
                 // and by bend length, gives moment per mm of bend.
-                M_of_1 = (F_of_i * C) / 2 * Lm1 / (Math.Pow(Math.Cos(Beta_2), 2) * B1);
+                M_of_1 = (F_of_i * C) / 2 * Lm1 / (Math.Pow(Math.Cos(Beta1), 2) * B1);
             }
 
-            var parameters = new Beta1LoopResult()
+            return new Beta1LoopResult()
             {
                 Beta1_b_degr = benderAngle,
                 Beta1_B_radian = Beta1,
@@ -352,8 +347,6 @@ namespace SELROZA.BendCalc.BendCalc.BL
                 Beta1_Le1 = Le1
 
             };
-
-            return parameters;
 
         }
 
@@ -418,7 +411,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
             result.Beta2_M2R = result.Beta2_M2 * (prevBeta2.Beta2_Lm2 / prevBeta2.Beta2_LN2);
 
-            double Beta2MArm = sameBeta1.Beta1_B_radian * result.Beta2_Lm2 / sameBeta1.Beta1_Lm1 * (t1 / t2);
+            double Beta2SameRow_radian = sameBeta1.Beta1_B_radian * result.Beta2_Lm2 / sameBeta1.Beta1_Lm1 * (t1 / t2);
 
             double Beta2_Lel2 = (W02 / 2) - (Rk2 + Rd2) * Math.Sin(result.Beta2_b_radian);
 
@@ -430,8 +423,8 @@ namespace SELROZA.BendCalc.BendCalc.BL
                 result.M2RConst = result.Beta2_M2R;
             }
 
-            bool b = (result.Beta2_b_radian * t2 / result.Beta2_Lm2 < 0.04);
-            if (b)
+            bool belowMomentConstantLimit = (result.Beta2_b_radian * t2 / result.Beta2_Lm2 < 0.04);
+            if (belowMomentConstantLimit)
             {
                 result.Integral_VAL = 2 * ((result.Beta2_b_radian + prevBeta2.Beta2_b_radian) / 2) * (result.M2RConst - prevBeta2.M2RConst) + prevBeta2.Integral_VAL;
             }
@@ -462,13 +455,13 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
             // Force for friction coefficients 0.1 and 0.2, tilting the angle by atan of the
             // coefficient.
-            result.beta2_F2my01 = B2 * 2 * result.Beta2_M2R / Beta2_Lel2 * Math.Pow(Math.Cos(Beta2MArm - Math.Atan(0.1)), 2);
+            result.beta2_F2my01 = B2 * 2 * result.Beta2_M2R / Beta2_Lel2 * Math.Pow(Math.Cos(Beta2SameRow_radian - Math.Atan(0.1)), 2);
             if (result.beta2_F2my01 > F2my01Max)
             {
                 F2my01Max = result.beta2_F2my01;
             }
 
-            result.beta2_F2my02 = B2 * 2 * result.Beta2_M2R / Beta2_Lel2 * Math.Pow(Math.Cos(Beta2MArm - Math.Atan(0.2)), 2);
+            result.beta2_F2my02 = B2 * 2 * result.Beta2_M2R / Beta2_Lel2 * Math.Pow(Math.Cos(Beta2SameRow_radian - Math.Atan(0.2)), 2);
             if (result.beta2_F2my02 > F2my02Max)
             {
                 F2my02Max = result.beta2_F2my02;

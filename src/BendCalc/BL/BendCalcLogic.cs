@@ -32,11 +32,11 @@ namespace SELROZA.BendCalc.BendCalc.BL
                 }
             }
 
-            catch(Exception e1)
+            catch(Exception ex)
             {
                 // Any exception is reported through the common error handler. In that case the
                 // stored Result keeps its previous value.
-                ErrorHandling.SELROZAErrorHandling.HandleError(e1.Message, ErrorHandling.SELROZAErrorHandling.UserFriendlyErrorMessage.CommonError, true, e1.Message);
+                ErrorHandling.SELROZAErrorHandling.HandleError(ex.Message, ErrorHandling.SELROZAErrorHandling.UserFriendlyErrorMessage.CommonError, true, ex.Message);
             }
         }
 

@@ -182,15 +182,15 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
 
 
-            double dieEntryRadius = bendingRec.DieOpeningWidthMinimum_W_t * currentThicknessInput;
-            double dieWidth = currentThicknessInput / 2;        
+            double dieWidth = bendingRec.DieOpeningWidthMinimum_W_t * currentThicknessInput;
+            double dieEntryRadius = currentThicknessInput / 2;        
 
-            if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && dieWidth > 3) dieWidth = Math.Round(dieWidth, 0);
             if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && dieEntryRadius > 3) dieEntryRadius = Math.Round(dieEntryRadius, 0);
+            if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && dieWidth > 3) dieWidth = Math.Round(dieWidth, 0);
             if (LocalState.Instance.CurrentCalculation.MeasurementUnitType == Unit.Metric && punchRadius > 3) punchRadius = Math.Round(punchRadius, 0);
 
-            Instance.DefaultValues.RecommendedDefault.DieEntryRadius = dieWidth;
-            Instance.DefaultValues.RecommendedDefault.DieWidth = dieEntryRadius;
+            Instance.DefaultValues.RecommendedDefault.DieEntryRadius = dieEntryRadius;
+            Instance.DefaultValues.RecommendedDefault.DieWidth = dieWidth;
             Instance.DefaultValues.RecommendedDefault.PunchRadius = punchRadius;
 
 

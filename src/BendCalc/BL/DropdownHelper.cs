@@ -99,10 +99,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
 			List<BendCalcSteelGrade> grades = BendCalcCalculation.Instance.SteelGrades.DataFromExcel.FindAll(
 				x => x.GroupName.Equals(grade.GroupName));
-			int index =
-				grades.FindIndex(x => x.InternalName.Equals(grade.InternalName));
-
-			return index;
+			return grades.FindIndex(x => x.InternalName.Equals(grade.InternalName));
 		}
 
 		public static int SteelGradeBrandToDropdownIndex(string brand)
@@ -112,10 +109,8 @@ namespace SELROZA.BendCalc.BendCalc.BL
 				return -1;
 
 			List<string> steelBrands = SteelBrandsStringList();
-			int index = steelBrands.FindIndex(
+			return steelBrands.FindIndex(
 				x => x.Equals(brand));
-
-			return index;
 		}
 
 

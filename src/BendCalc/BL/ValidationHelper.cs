@@ -51,12 +51,12 @@ namespace SELROZA.BendCalc.BendCalc.BL
                 }
                 else
                 {
-                    // The names are swapped against their use. The 4° margin gives the warning and
-                    // the 2° margin gives the error. With a die angle of 88°, a bend angle of 91°
-                    // gives the warning (91 − 4 < 88) and 89° gives the error.
-                    double BendingToolBottomingWarningAngle = 2;
-                    double BendingToolBottomingErrorAngle = 4;
-                    if (LocalState.Instance.CurrentCalculation.Result.BendingTo_o2_Unitdegr - BendingToolBottomingErrorAngle < LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieAngle)
+                    // The 4° margin gives the warning and the 2° margin gives the error. With a die
+                    // angle of 88°, a bend angle of 91° gives the warning (91 − 4 < 88) and 89° gives
+                    // the error.
+                    double BendingToolBottomingErrorAngle = 2;
+                    double BendingToolBottomingWarningAngle = 4;
+                    if (LocalState.Instance.CurrentCalculation.Result.BendingTo_o2_Unitdegr - BendingToolBottomingWarningAngle < LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieAngle)
                     {
                         targetBendingAngleValidation.Type = ValidationType.WarningMin;
                         targetBendingAngleValidation.ValidationMessage = TranslatorBendCalc.Instance.Translate("TargetBendingAngleWarningRiskOfBottomingTheTool");
@@ -64,7 +64,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
 
                     // This runs after the 4° check, so when both match the error replaces the
                     // warning.
-                    if (LocalState.Instance.CurrentCalculation.Result.BendingTo_o2_Unitdegr - BendingToolBottomingWarningAngle < LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieAngle)
+                    if (LocalState.Instance.CurrentCalculation.Result.BendingTo_o2_Unitdegr - BendingToolBottomingErrorAngle < LocalState.Instance.CurrentCalculation.InputForBendCalculation.DieAngle)
                     {
                         targetBendingAngleValidation.Type = ValidationType.ErrorMin;
                         targetBendingAngleValidation.ValidationMessage = TranslatorBendCalc.Instance.Translate("TargetBendingAngleErrorBottomingTheTool");

@@ -20,11 +20,11 @@ namespace SELROZA.BendCalc.BendCalc.DataLoader
             string referenceFileName = "extractedReferenceData.json";
 
             var assembly = typeof(SteelGradeDataLoader).GetTypeInfo().Assembly;
-            var list = assembly.GetManifestResourceNames();
+            var resourceNames = assembly.GetManifestResourceNames();
 
             // Matches by substring because manifest names carry a namespace prefix; First throws
             // if no embedded resource matches.
-            referenceFileName = list.First(x => x.Contains(referenceFileName));
+            referenceFileName = resourceNames.First(x => x.Contains(referenceFileName));
 
             var stream = assembly.GetManifestResourceStream(referenceFileName);
             string text = "";
