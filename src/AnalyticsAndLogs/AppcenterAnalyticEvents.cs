@@ -25,8 +25,7 @@ namespace SELROZA.BendCalc.AnalyticsAndLogs
 		{
 			try
 			{
-				DateTime now = DateTime.Now;
-				TimeSpan sinceInit = now.Subtract(initializationTimestamp);
+				TimeSpan sinceInit = DateTime.Now.Subtract(initializationTimestamp);
 				Analytics.TrackEvent("NavigationTo", new Dictionary<string, string>
 				{
 					{ "Page", pageName },
@@ -49,8 +48,7 @@ namespace SELROZA.BendCalc.AnalyticsAndLogs
 		{
 			try
 			{
-				DateTime now = DateTime.Now;
-				TimeSpan sinceInit = now.Subtract(initializationTimestamp);
+				TimeSpan sinceInit = DateTime.Now.Subtract(initializationTimestamp);
 				Analytics.TrackEvent("tapControl", new Dictionary<string, string>
 				{
 					{ "TappedElementType", tappedView.GetType().ToString() },

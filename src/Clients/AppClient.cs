@@ -28,13 +28,13 @@ namespace SELROZA.BendCalc.Clients
             client.Timeout = new TimeSpan(0,2,0); //set timeout to two minutes
         }
 
-        public async Task<bool> GetStartUpData(User u, DateTime currentTermsDate)
+        public async Task<bool> GetStartUpData(User user, DateTime currentTermsDate)
         {
             try {
                 // The terms date is sent as DateTime.Ticks, which counts 100 ns units, so one day
                 // is 864,000,000,000 ticks. A null user throws here and is reported like any other
                 // failure.
-                HttpResponseMessage response = await client.GetAsync(appConfig.ServiceEndPointGetStartupData+"?appVersion="+appConfig.AppVersion+"&appName="+appConfig.AppName+ "&userId=" + u.LongId.ToString() + "&regId=" + u.RegistrationId.ToString()+ "&currentTermsDate=" + currentTermsDate.Ticks.ToString()+"&device="+Xamarin.Forms.Device.RuntimePlatform);
+                HttpResponseMessage response = await client.GetAsync(appConfig.ServiceEndPointGetStartupData+"?appVersion="+appConfig.AppVersion+"&appName="+appConfig.AppName+ "&userId=" + user.LongId.ToString() + "&regId=" + user.RegistrationId.ToString()+ "&currentTermsDate=" + currentTermsDate.Ticks.ToString()+"&device="+Xamarin.Forms.Device.RuntimePlatform);
                 return await ProcessResponse<SELROZA.BendCalc.Models.StartUpDTO>(response, AppInitializeMessenger.AppInitMessages.APP_CLIENT_RESPONSE_STARTUP_DATA);
             } catch (System.Threading.Tasks.TaskCanceledException exc) { //if a timeout, TaskCancellationException will be thrown
                 SELROZAErrorHandling.HandleException(exc, userShowInform: true, userFriendlyMessage: SELROZAErrorHandling.UserFriendlyErrorMessage.ServerError);
@@ -56,7 +56,7 @@ namespace SELROZA.BendCalc.Clients
             if (!response.IsSuccessStatusCode)
             {
                 Toaster.LongMessage(content);
-                SELROZAErrorHandling.HandleException(new SELROZAException(content.ToString()), userShowInform: true, userFriendlyMessage: SELROZAErrorHandling.UserFriendlyErrorMessage.ServerError);
+                SELROZAErrorHandling.HandleException(new SELROZAException(content), userShowInform: true, userFriendlyMessage: SELROZAErrorHandling.UserFriendlyErrorMessage.ServerError);
                 return response.IsSuccessStatusCode;
             }
 

@@ -14,9 +14,9 @@ namespace SELROZA.BendCalc.Clients
         /// </summary>
         public static AuthenticationHeaderValue GetBasicAuth()
         {
-            var auth = AppConfig.Instance.AuthUser;
+            var user = AppConfig.Instance.AuthUser;
             var pass = AppConfig.Instance.AuthPass;
-            var byteArray = new UTF8Encoding().GetBytes(auth + ":" + pass);
+            var byteArray = new UTF8Encoding().GetBytes(user + ":" + pass);
             return new AuthenticationHeaderValue("Basic", Convert.ToBase64String(byteArray));
         }
 

@@ -64,7 +64,7 @@ namespace SELROZA.BendCalc.Clients
         /// <summary>
         /// Returns the HTTP success status, not just whether a response arrived.
         /// </summary>
-        public async Task<bool> RegisterUser(User u)
+        public async Task<bool> RegisterUser(User user)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -76,13 +76,13 @@ namespace SELROZA.BendCalc.Clients
             {
                 // Writes app and device details into the caller's User object before it is
                 // serialized.
-                u.AppName = AppConfig.Instance.AppName;
-                u.DeviceIdiom = Device.Idiom.ToString();
-                u.DeviceName = Device.RuntimePlatform;
-                var c = new StringContent(JsonConvert.SerializeObject(u));
+                user.AppName = AppConfig.Instance.AppName;
+                user.DeviceIdiom = Device.Idiom.ToString();
+                user.DeviceName = Device.RuntimePlatform;
+                var content = new StringContent(JsonConvert.SerializeObject(user));
                 // Explicit JSON type; StringContent otherwise sends text/plain.
-                c.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-                var response = await client.PostAsync(appConfig.ServiceEndpointRegisterUser, c);
+                content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                var response = await client.PostAsync(appConfig.ServiceEndpointRegisterUser, content);
                 return await ProcessResponse<User>(response, UserMessenger.UserMessages.USERCLIENT_RESPONSE_REGISTERED_USER);
             }
 
@@ -111,9 +111,9 @@ namespace SELROZA.BendCalc.Clients
                 currentUser.AppName = AppConfig.Instance.AppName;
                 currentUser.DeviceIdiom = Device.Idiom.ToString();
                 currentUser.DeviceName = Device.RuntimePlatform;
-                var c = new StringContent(JsonConvert.SerializeObject(currentUser));
-                c.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-                var response = await client.PostAsync(appConfig.ServiceEndpointUpdateUser, c);
+                var content = new StringContent(JsonConvert.SerializeObject(currentUser));
+                content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                var response = await client.PostAsync(appConfig.ServiceEndpointUpdateUser, content);
                 return await ProcessResponse<User>(response, UserMessenger.UserMessages.USERCLIENT_RESPONSE_UPDATED_USER);
             }
 
@@ -133,7 +133,7 @@ namespace SELROZA.BendCalc.Clients
         /// Returns true once any response arrives, including an error status; the actual
         /// verification result reaches listeners only through the messenger.
         /// </summary>
-        public async Task<bool> CheckEmailVerified(User u)
+        public async Task<bool> CheckEmailVerified(User user)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -143,7 +143,7 @@ namespace SELROZA.BendCalc.Clients
 
             try
             {
-                var response = await client.GetAsync(appConfig.ServiceEndpointGetUserEmailVerified + "?userId=" + u.LongId.ToString() + "&regId=" + u.RegistrationId.ToString());
+                var response = await client.GetAsync(appConfig.ServiceEndpointGetUserEmailVerified + "?userId=" + user.LongId.ToString() + "&regId=" + user.RegistrationId.ToString());
                 await ProcessResponse<bool>(response, UserMessenger.UserMessages.USERCLIENT_RESPONSE_EMAIL_VERIFIED);
                 return true;
             }
@@ -194,7 +194,7 @@ namespace SELROZA.BendCalc.Clients
         /// Returns true for any response, like the other lookups; only ProcessResponse sees the
         /// status.
         /// </summary>
-        public async Task<bool> RegisterExistingUser(User currentUser)
+        public async Task<bool> RegisterExistingUser(User existingUser)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -204,12 +204,12 @@ namespace SELROZA.BendCalc.Clients
 
             try
             {
-                currentUser.AppName = AppConfig.Instance.AppName;
-                currentUser.DeviceIdiom = Device.Idiom.ToString();
-                currentUser.DeviceName = Device.RuntimePlatform;
-                var c = new StringContent(JsonConvert.SerializeObject(currentUser));
-                c.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
-                var response = await client.PostAsync(appConfig.ServiceEndpointRegisterExistingUser, c);
+                existingUser.AppName = AppConfig.Instance.AppName;
+                existingUser.DeviceIdiom = Device.Idiom.ToString();
+                existingUser.DeviceName = Device.RuntimePlatform;
+                var content = new StringContent(JsonConvert.SerializeObject(existingUser));
+                content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/json");
+                var response = await client.PostAsync(appConfig.ServiceEndpointRegisterExistingUser, content);
                 await ProcessResponse<User>(response, UserMessenger.UserMessages.USERCLIENT_RESPONSE_EXISTING_USER_REGISTER_ID);
                 return true;
             }
@@ -226,7 +226,7 @@ namespace SELROZA.BendCalc.Clients
             }
         }
 
-        public async Task<bool> VerifyUserRegistration(User u)
+        public async Task<bool> VerifyUserRegistration(User user)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -239,7 +239,7 @@ namespace SELROZA.BendCalc.Clients
                 // Dates go as DateTime ticks. When MarketingApprovedDate is null, the ?. yields
                 // null, which concatenates as nothing, so marketingDate is sent with an empty
                 // value.
-                var response = await client.GetAsync(appConfig.ServiceEndpointCheckExistingUserVerified + "?regId=" + u.RegistrationId.ToString() + "&userId=" + u.LongId.ToString() + "&termsDate=" + u.TermsApprovedDate.Ticks + "&marketingDate=" + u.MarketingApprovedDate?.Ticks);
+                var response = await client.GetAsync(appConfig.ServiceEndpointCheckExistingUserVerified + "?regId=" + user.RegistrationId.ToString() + "&userId=" + user.LongId.ToString() + "&termsDate=" + user.TermsApprovedDate.Ticks + "&marketingDate=" + user.MarketingApprovedDate?.Ticks);
                 await ProcessResponse<User>(response, UserMessenger.UserMessages.USERCLIENT_RESPONSE_VERIFY_USER);
                 return true;
             }
@@ -255,7 +255,7 @@ namespace SELROZA.BendCalc.Clients
             }
         }
 
-        public async Task<bool> ReSendRegEmail(User u)
+        public async Task<bool> ReSendRegEmail(User user)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -266,7 +266,7 @@ namespace SELROZA.BendCalc.Clients
             try
             {
                 // Language is the current culture name, for example "fi-FI".
-                var response = await client.GetAsync(appConfig.ServiceEndPointResendEmail + "?email=" + Uri.EscapeDataString(u.Email ?? "") + "&regId=" + u.RegistrationId.ToString() + "&lang=" + CultureInfo.CurrentCulture.Name);
+                var response = await client.GetAsync(appConfig.ServiceEndPointResendEmail + "?email=" + Uri.EscapeDataString(user.Email ?? "") + "&regId=" + user.RegistrationId.ToString() + "&lang=" + CultureInfo.CurrentCulture.Name);
                 await ProcessResponse<bool>(response, UserMessenger.UserMessages.RESEND_EMAIL_RESPONSE);
                 return true;
             }
@@ -282,7 +282,7 @@ namespace SELROZA.BendCalc.Clients
             }
         }
 
-        public async Task<bool> ReSendChangedEmailVerificationEmail(User u)
+        public async Task<bool> ReSendChangedEmailVerificationEmail(User user)
         {
             if (ClientHelper.HasDataConnection() == false)
             {
@@ -293,7 +293,7 @@ namespace SELROZA.BendCalc.Clients
             try
             {
                 // Identifies the user by id rather than by e-mail address.
-                var response = await client.GetAsync(appConfig.ServiceEndPointResendEmailChangedEmail + "?userId=" + u.LongId.ToString() + "&regId=" + u.RegistrationId.ToString() + "&lang=" + CultureInfo.CurrentCulture.Name);
+                var response = await client.GetAsync(appConfig.ServiceEndPointResendEmailChangedEmail + "?userId=" + user.LongId.ToString() + "&regId=" + user.RegistrationId.ToString() + "&lang=" + CultureInfo.CurrentCulture.Name);
                 await ProcessResponse<bool>(response, UserMessenger.UserMessages.RESEND_EMAIL_RESPONSE);
                 return true;
             }
