@@ -50,7 +50,7 @@ namespace SELROZA.BendCalc.CustomUIControls
         public double StepperValue { get => (double)GetValue(StepperValueProperty); set { SetValue(StepperValueProperty, value); } }
 
         public static readonly BindableProperty ImagePathValidationErrorIconProperty = BindableProperty.Create(nameof(ImagePathValidationErrorIcon), typeof(string), typeof(CustomEntryWithStepper), string.Empty, BindingMode.OneWay, null, propertyChanged: (bo, ov, nv) => (bo as CustomEntryWithStepper).ImagePathValidationErrorIcon = (string)nv);
-        public string ImagePathValidationErrorIcon { get => (string)GetValue(ImagePathValidationErrorIconProperty); set { SetValue(ImagePathValidationErrorIconProperty, value); CustomEntryWithStepperValidationErrorsIcon.Source = (string)value.ToString(); } }
+        public string ImagePathValidationErrorIcon { get => (string)GetValue(ImagePathValidationErrorIconProperty); set { SetValue(ImagePathValidationErrorIconProperty, value); CustomEntryWithStepperValidationErrorsIcon.Source = value.ToString(); } }
 
         public static readonly BindableProperty InfoDialogPageProperty = BindableProperty.Create(nameof(InfoDialogPage), typeof(string), typeof(CustomEntryWithStepper), string.Empty, BindingMode.OneWay, propertyChanged: (bo, ov, nv) => (bo as CustomEntryWithStepper).InfoDialogPage = (string)nv);
         /// <summary>

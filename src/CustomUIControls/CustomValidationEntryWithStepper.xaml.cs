@@ -303,13 +303,13 @@ namespace SELROZA.BendCalc.CustomUIControls
 				int repeatCount = 0;
 				// target must be a Frame. Otherwise the cast throws and the catch below reports
 				// it.
-				View targetLabel = ((Frame)target).Content;
+				View frameContent = ((Frame)target).Content;
 				Label frameContentLabel = null;
 				// This is an exact type check, so only a plain Label gets its text recoloured. Any
 				// other content changes background only.
-				if (targetLabel.GetType() == typeof(Label))
+				if (frameContent.GetType() == typeof(Label))
 				{
-					frameContentLabel = targetLabel as Label;
+					frameContentLabel = frameContent as Label;
 				}
 
 				void adjustStyle(double val)

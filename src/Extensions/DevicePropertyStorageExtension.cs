@@ -72,9 +72,9 @@ namespace SELROZA.BendCalc.Extensions
         /// <summary>
         /// Returns the value re-read from storage after a JSON round trip, not the argument itself.
         /// </summary>
-        public static async Task<User> StoreUserToDevice(User u)
+        public static async Task<User> StoreUserToDevice(User user)
         {
-            Current.Properties[USERDATA] = JsonConvert.SerializeObject(u);
+            Current.Properties[USERDATA] = JsonConvert.SerializeObject(user);
             await Current.SavePropertiesAsync();
             return UserFromDevice();
         }
@@ -88,14 +88,14 @@ namespace SELROZA.BendCalc.Extensions
             return (Terms)JsonConvert.DeserializeObject(Current.Properties[TERMDATA].ToString(), typeof(Terms));
         }
 
-        public static async void SaveTermsToDeviceStorage(Terms value)
+        public static async void SaveTermsToDeviceStorage(Terms terms)
         {
-            await StoreTermsToDevice(value);
+            await StoreTermsToDevice(terms);
         }
 
-        public static async Task<Terms> StoreTermsToDevice(Terms u)
+        public static async Task<Terms> StoreTermsToDevice(Terms terms)
         {
-            Current.Properties[TERMDATA] = JsonConvert.SerializeObject(u);
+            Current.Properties[TERMDATA] = JsonConvert.SerializeObject(terms);
             await Current.SavePropertiesAsync();
             return TermsFromDevice();
         }

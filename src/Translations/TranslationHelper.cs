@@ -17,7 +17,7 @@ namespace SELROZA.BendCalc.Translations
         /// Takes a language name in the current UI language, since the resource strings are
         /// localized, and returns its culture code; anything unmatched gives "en-US".
         /// </summary>
-        public static string SetLanguageByCode(string language)
+        public static string GetCodeByLanguage(string language)
         {
             if (language == BendCalc.Language_ES)
                 return "es-ES";
@@ -61,7 +61,7 @@ namespace SELROZA.BendCalc.Translations
 
 
         /// <summary>
-        /// The reverse of SetLanguageByCode; each code added there needs a matching line here.
+        /// The reverse of GetCodeByLanguage; each code added there needs a matching line here.
         /// </summary>
         public static string GetLanguageTranslationByCultureInfo(string info)
         {
@@ -162,12 +162,9 @@ namespace SELROZA.BendCalc.Translations
                     ci.NumberFormat.CurrencyDecimalSeparator = ".";
                 }
 
-                var translateInstance = Translator.Instance.ci;
-                var translateBendCalcInstance = TranslatorBendCalc.Instance.ci;
-
                 // This is a reference comparison, so a separately built CultureInfo with the same
                 // name still counts as different.
-                if (translateInstance != ci || translateBendCalcInstance != ci) // compare culture and set if differs.
+                if (Translator.Instance.ci != ci || TranslatorBendCalc.Instance.ci != ci) // compare culture and set if differs.
                 {
                     AppResources.Culture = ci;
                     BendCalc.Culture = ci;

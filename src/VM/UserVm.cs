@@ -84,7 +84,7 @@ namespace SELROZA.BendCalc.VM
         {
             if (index < 0 || index == UILanguageIndex)
                 return;
-            string code = TranslationHelper.SetLanguageByCode(UILanguageChoices[index]);
+            string code = TranslationHelper.GetCodeByLanguage(UILanguageChoices[index]);
             TranslationHelper.SetCulture(new CultureInfo(code));
             CurrentUser.Culture = code;
             DevicePropertyStorageExtension.SaveUserToDeviceStorage(CurrentUser);

@@ -22,9 +22,7 @@ namespace SELROZA.BendCalc.ValueConverters
 
             // Matches the two characters backslash and 'n' as they appear in the text, not a
             // newline character.
-            value = text.Replace("\\n", Environment.NewLine);
-
-            return value;
+            return text.Replace("\\n", Environment.NewLine);
         }
 
         /// <summary>
