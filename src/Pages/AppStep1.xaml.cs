@@ -94,7 +94,7 @@ namespace SELROZA.BendCalc.Pages
             AppStep1UnitNotificationStack.IsVisible = false;
         }
 
-        void AppStep1LblSteelType_OnSelectedIndexChanged(object sender, EventArgs e)
+        void AppStep1PickerSteelType_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
 
@@ -104,7 +104,7 @@ namespace SELROZA.BendCalc.Pages
             AppStep1BendLength.MaximumStepperValue = ValidationHelper.BendLengthLimit(ValidationType.ErrorMax);
         }
 
-        void AppStep1LblSteelBrand_OnSelectedIndexChanged(object sender, EventArgs e)
+        void AppStep1PickerSteelBrand_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View)sender);
         }

@@ -55,7 +55,7 @@ namespace SELROZA.BendCalc.Pages
             NavigationMessenger.Instance.Send(NavigationMessenger.NavigationMessages.NAVIGATE_After_AppStep2BtnNext_Clicked);
         }
 
-        private void AppStep2LblDieType_OnSelectedIndexChanged(object sender, EventArgs e)
+        private void AppStep2PickerDieType_OnSelectedIndexChanged(object sender, EventArgs e)
         {
             AppcenterAnalyticEvents.Instance.TrackTapControl((View) sender);
         }

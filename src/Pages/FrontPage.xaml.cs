@@ -53,10 +53,10 @@ namespace SELROZA.BendCalc.Pages
         public void FrontPageListViewStoredCalculationsItemOnDelete_Clicked(object sender, EventArgs e)
         {
             FrontPageListViewStoredCalculations.IsEnabled = false;
-            var mi = ((MenuItem)sender);
+            var menuItem = (MenuItem)sender;
             // CommandParameter is bound to the whole list item, so the stored calculation object
             // itself is sent.
-            CalculationMessenger.Instance.Send(CalculationMessenger.CalcMessages.DELETE_CALCULATION_FROM_DEVICE_STORE, mi.CommandParameter);
+            CalculationMessenger.Instance.Send(CalculationMessenger.CalcMessages.DELETE_CALCULATION_FROM_DEVICE_STORE, menuItem.CommandParameter);
             FrontPageListViewStoredCalculations.IsEnabled = true;
         }
 

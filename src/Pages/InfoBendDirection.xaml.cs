@@ -26,9 +26,9 @@ namespace SELROZA.BendCalc.Pages
                 CloseWhenBackgroundIsClicked = false;
                 BackgroundInputTransparent = false;
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
-                SELROZAErrorHandling.HandleException(x, false, SELROZAErrorHandling.UserFriendlyErrorMessage.CommonError);
+                SELROZAErrorHandling.HandleException(ex, false, SELROZAErrorHandling.UserFriendlyErrorMessage.CommonError);
             }
         }
         protected override Task OnAppearingAnimationEndAsync()

@@ -266,7 +266,7 @@ namespace SELROZA.BendCalc.Pages
         private static BindingBase Translate(string key)
         {
             // Passes a null service provider, so the extension must not depend on one.
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static object GetResource(string key)
