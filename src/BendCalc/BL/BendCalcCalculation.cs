@@ -276,13 +276,13 @@ namespace SELROZA.BendCalc.BendCalc.BL
             }
             else
             {
-                return bendDirection != default(BendCalcBendDirection) ? beforeFactorRow.FactorTransverse_T : beforeFactorRow.FactorLongitudinal_L;
+                return bendDirection != BendCalcBendDirection.Longitudinal_L ? beforeFactorRow.FactorTransverse_T : beforeFactorRow.FactorLongitudinal_L;
             }
 
             var interpolatedFactorL = beforeFactorRow.FactorLongitudinal_L + (afterFactorRow.FactorLongitudinal_L - beforeFactorRow.FactorLongitudinal_L) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
             var interpolatedFactorT = beforeFactorRow.FactorTransverse_T + (afterFactorRow.FactorTransverse_T - beforeFactorRow.FactorTransverse_T) / (afterFactorRow.Thickness_t_Unitmm - beforeFactorRow.Thickness_t_Unitmm) * (inputMaterialThickness_t - beforeFactorRow.Thickness_t_Unitmm);
-            // The default direction takes the longitudinal factor, any other the transverse one.
-            return bendDirection != default(BendCalcBendDirection) ? interpolatedFactorT : interpolatedFactorL;
+            // Longitudinal takes the longitudinal factor, any other direction the transverse one.
+            return bendDirection != BendCalcBendDirection.Longitudinal_L ? interpolatedFactorT : interpolatedFactorL;
         }
 
         private Beta1LoopResult CalcBeta1(double S_of_i, double F_of_i, double L01, double Rk1, double Rd1, double t1, double B1, double C)

@@ -20,7 +20,7 @@ namespace SELROZA.BendCalc.BendCalc.BL
 		/// </summary>
 		public static BendCalcResultsDTO ResultToDTO(Calculation calc, string shareToEmail, Guid userId)
 		{
-			BendCalcResultsDTO dto = new BendCalcResultsDTO
+			return new BendCalcResultsDTO
 			{
 				TranslationsLanguage = Translator.Instance.ci.Name,
 				PhoneDateTimeZoneOffset = DependencyService.Get<ILocalize>().GetCurrentTimeZoneInfo().GetUtcOffset(DateTime.Now),
@@ -54,8 +54,6 @@ namespace SELROZA.BendCalc.BendCalc.BL
 				BendForceTonsUnitText = calc.BendForceTonsUnitText,
 				BendForceTonsMeterUnitText = calc.BendForceTonsMeterUnitText
 			};
-
-			return dto;
 		}
 	}
 }
